@@ -1,0 +1,15 @@
+using LlockhamIndustries.Decals;
+using UnityEngine;
+
+public class BloodDisableOption : MonoBehaviour
+{
+    [SerializeField] private ParticleCollisionPrinter printer;
+
+    void Start()
+    {
+        // BLOOD defaults to 1. Any other value turns off the decal printer.
+        bool clamped = (PlayerPrefs.GetInt("BLOOD", 1) == 1) ? true : false;
+
+        printer.enabled = clamped ? true : false;
+    }
+}
