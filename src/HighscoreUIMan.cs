@@ -12,15 +12,15 @@ public class HighscoreUIMan : MonoBehaviour
     public void BtnBeginFillLeaderboardLocal()
     {
         // Each button asks for 10 entries. The local request is centred on the user.
-        FindObjectOfType<LeadMan>().GetLeaderBoardData(ELeaderboardDataRequest.GlobalAroundUser, 10);
+        FindObjectOfType<LeadMan>().GetLeaderBoardData(ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobalAroundUser, 10);
     }
     public void BtnBeginFillLeaderboardGlobal()
     {
-        FindObjectOfType<LeadMan>().GetLeaderBoardData(ELeaderboardDataRequest.Global, 10);
+        FindObjectOfType<LeadMan>().GetLeaderBoardData(ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobal, 10);
     }
     public void BtnBeginFillLeaderboardFriends()
     {
-        FindObjectOfType<LeadMan>().GetLeaderBoardData(ELeaderboardDataRequest.Friends, 10);
+        FindObjectOfType<LeadMan>().GetLeaderBoardData(ELeaderboardDataRequest.k_ELeaderboardDataRequestFriends, 10);
     }
 
     List<GameObject> highscorePrefabs = new List<GameObject>();
@@ -95,6 +95,6 @@ public class HighscoreUIMan : MonoBehaviour
         // The board name also decides score formatting when the rows are filled.
         lManager._boardName = board;
         // Asks for 2 entries around the user.
-        lManager.GetLeaderBoardData(ELeaderboardDataRequest.GlobalAroundUser, 2);
+        lManager.GetLeaderBoardData(ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobalAroundUser, 2);
     }
 }

@@ -57,7 +57,7 @@ public class Timer : MonoBehaviour
     [SerializeField]
     speedRunDisplay speedRun;
     bool finnished=false;
-    SteamLeaderboardUploader uploadToSteam;
+    LeadMan uploadToSteam;
     [SerializeField]
     HighscoreUIMan timerDisplay;
     [SerializeField]
@@ -290,11 +290,11 @@ public class Timer : MonoBehaviour
                     infRoomDisplay = infRoom;
                     timerText.text = "LOOPS:" + (infRoom-1).ToString();
                     prevTime = 0;
-                    uploadToSteam = GameObject.FindGameObjectWithTag("Leaderboard").GetComponent<SteamLeaderboardUploader>();
+                    uploadToSteam = GameObject.FindGameObjectWithTag("Leaderboard").GetComponent<LeadMan>();
                     uploadToSteam._boardName = "endlessBoard";
                     if (PlayerHealth.easyMode == false)
                     {
-                        uploadToSteam.UploadScore(infRoom-1);
+                        uploadToSteam.UpdateScore(infRoom-1);
                     }
                 }
 
@@ -314,11 +314,11 @@ public class Timer : MonoBehaviour
                     oneShot = true;
                     timerText.text = "WAVES:" + (infRoom-1).ToString();
                     prevTime = 0;
-                    uploadToSteam = GameObject.FindGameObjectWithTag("Leaderboard").GetComponent<SteamLeaderboardUploader>();
+                    uploadToSteam = GameObject.FindGameObjectWithTag("Leaderboard").GetComponent<LeadMan>();
                     uploadToSteam._boardName = "arenaBoard";
                     if (PlayerHealth.easyMode == false)
                     {
-                        uploadToSteam.UploadScore(infRoom-1);
+                        uploadToSteam.UpdateScore(infRoom-1);
                     }
                 }
 
@@ -396,7 +396,7 @@ public class Timer : MonoBehaviour
         BuffPick.SetActive(false);
         ScoreMenu.SetActive(true);
         GetFinalTime();
-        uploadToSteam = GameObject.FindGameObjectWithTag("Leaderboard").GetComponent<SteamLeaderboardUploader>();
+        uploadToSteam = GameObject.FindGameObjectWithTag("Leaderboard").GetComponent<LeadMan>();
         if (PlayerHealth.rushMode == true)
         {
             boardToUpload = "rushBoard2";
@@ -406,7 +406,7 @@ public class Timer : MonoBehaviour
         uploadToSteam._boardName = boardToUpload;
         if (PlayerHealth.easyMode == false)
         {
-            uploadToSteam.UploadScore(finaltime);
+            uploadToSteam.UpdateScore(finaltime);
 
 
         }

@@ -1,4 +1,4 @@
-using LeadMan;
+using static LeadMan;
 using System.Collections.Generic;
 using Steamworks;
 using TMPro;

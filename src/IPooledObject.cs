@@ -1,0 +1,5 @@
+// What ObjectPooler tells an object it hands out again: OnObjectSpawn runs on every spawn.
+public interface IPooledObject
+{
+    void OnObjectSpawn();
+}
