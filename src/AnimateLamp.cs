@@ -5,7 +5,7 @@ public class AnimateLamp : MonoBehaviour
 {
     private Vector3 original_scale = new Vector3(1f, 1f, 1f);
 
-    void OnBecomeVisible()
+    void OnBecameVisible()
     {
         // Squashes x and y to 0.2, waits 2.5 s, then grows back over 2.5 s. z is never changed.
         original_scale = transform.localScale;

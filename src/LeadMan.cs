@@ -123,5 +123,7 @@ public class LeadMan : MonoBehaviour
 
         HighscoreUIMan _man = FindObjectOfType<HighscoreUIMan>();
         _man.FillLeaderboard(LeaderboardDataset);
+        displayPlayerPlace _place = FindObjectOfType<displayPlayerPlace>();
+        if (_place != null) _place.getPlayerPlace(LeaderboardDataset);
     }
 }

@@ -87,7 +87,7 @@ public class Pit : MonoBehaviour
 
     private void healPlayer()
     {
-        SoundManager.PlaySound("Skip");
+        SoundManager.PlaySound("skip");
         // The heal amount equals the damage field.
         PlayerHealth.Health += damage;
     }

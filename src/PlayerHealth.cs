@@ -175,7 +175,7 @@ public class PlayerHealth : MonoBehaviour
         RayGun.critBuffSecond =false;
         EnemiesCount.doorscl = false;
         PlayerMovement.lowGravity = false;
-        KickTrigger.reflectHeal =true;
+        KickTrigger.reflectHeal =false;
         RayGun.critBuff = false;
         RayGun.hitBuff = false;
         NextRoom.blindDB = false;
@@ -218,7 +218,7 @@ public class PlayerHealth : MonoBehaviour
         ForceField.FieldDebuff = false;
         LevelBuilder.RoomsBuff = false;
         EnemyController.ignorEnemyBuff = false;
-        LevelBuilder.RoomsBuff = false;
+        LevelBuilder.RoomsDebuff = false;
         PlayerMovement.playerSmallDebuff=false;
         RayGun.lessBulletDebuff=false;
         PlayerMovement.moveSpeedDebuff = false;
@@ -258,7 +258,7 @@ public class PlayerHealth : MonoBehaviour
         EnemyController.speedDownEnemy = false;
         ArenaScript.arenaFirst = false;
         Timer.rerollMoreTime =false;
-        PlayerMovement.maxSpeedMult = 1f;
+        PlayerMovement.maxSpeedMult = 1.2f;
         NextRoom.shootRateMult = 1f;
         EnemyController.healEnemy = false;
         PlayerMovement.speedTimeDebuff=false;
@@ -270,7 +270,8 @@ public class PlayerHealth : MonoBehaviour
         RayGun.SlidingMultBuff =false;
         RayGun.noWeakpointDebuff=false;
         RayGun.headshotHealBuff =false;
-        healthMult=1f;
+        healthMult=1.25f;
+        RayGun.speedUpDebuff = false;
         PlayerMovement.speedMultDebuff = false;
         finalroom.repeatCount =0;
         WeaponSwitch.LongshotActive=false;
