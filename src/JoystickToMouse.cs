@@ -49,13 +49,13 @@ public class JoystickToMouse : MonoBehaviour
         // rather than originalPosition.
         thisTransform.position = startPos + vel * sensitivity; // Конечная позиция курсоpa
 
-        // тут пишем что устанавливать как новое начало
-        startPos = thisTransform.position;
-
         transform.position = new Vector3(
         Mathf.Clamp(transform.position.x, -1f, 1f),
         Mathf.Clamp(transform.position.y, -2f, 2f),
         transform.position.z);
+
+        // тут пишем что устанавливать как новое начало
+        startPos = thisTransform.position;
 
         // Если нажата кнопка A, пишем нажатие в лог
         if (Input.GetButtonDown("Button A"))

@@ -1,5 +1,6 @@
 // The host's part that is not Unity API: what the Unity editor or player does around the scripts. Tests
-// and the example use it to reset the world, make prefabs, run frames, give input and load build indices.
+// and the example use it to reset the world, make prefabs, run frames, give input (keys, axes, mouse,
+// the joysticks plugged in), load build indices and read the cursor image set.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -58,6 +59,10 @@ namespace UnityEngine
         public static void SetAxis(string name, float value) { Input.axes[name] = value; }
 
         public static void MoveMouse(Vector3 position) { Input.mousePosition = position; }
+
+        public static void SetJoysticks(params string[] names) { Input.joystickNames = names; }
+
+        public static Texture2D CursorTexture => Cursor.texture;
 
         public static void QueueKeyEvent(KeyCode key) { Engine.guiEvents.Enqueue(new Event { type = EventType.KeyDown, keyCode = key }); }
 

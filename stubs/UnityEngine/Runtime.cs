@@ -50,6 +50,7 @@ namespace UnityEngine
         static HashSet<KeyCode> previous = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         static HashSet<string> previousButtons = new HashSet<string>(), downButtons = new HashSet<string>();
         public static Vector3 mousePosition { get; set; }
+        internal static string[] joystickNames = new string[0];
 
         internal static void BeginFrame()
         {
@@ -71,6 +72,7 @@ namespace UnityEngine
             previousButtons.Clear();
             downButtons.Clear();
             mousePosition = Vector3.zero;
+            joystickNames = new string[0];
         }
 
         public static bool GetKey(KeyCode key) { return previous.Contains(key); }
@@ -87,7 +89,7 @@ namespace UnityEngine
         public static bool GetButtonDown(string buttonName) { return downButtons.Contains(buttonName); }
         public static bool anyKey => previous.Count > 0 || previousButtons.Count > 0;
         public static bool anyKeyDown => down.Count > 0 || downButtons.Count > 0;
-        public static string[] GetJoystickNames() { return new string[0]; }
+        public static string[] GetJoystickNames() { return (string[])joystickNames.Clone(); }
 
         static KeyCode KeyFromName(string name)
         {
@@ -209,10 +211,12 @@ namespace UnityEngine
     {
         public static bool visible { get; set; } = true;
         public static CursorLockMode lockState { get; set; }
-        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { }
+        internal static Texture2D texture;
+        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { Cursor.texture = texture; }
 
         internal static void ResetState()
         {
+            texture = null;
             visible = true;
             lockState = CursorLockMode.None;
         }
