@@ -29,13 +29,17 @@ public class LevelBuilder : MonoBehaviour
 
     IEnumerator Generate()
     {
+        // The rooms come a frame after the scene's objects, so the end room's finalroom.Start does
+        // not clear the first floor's perk screen request (Timer.Start) before the pause menu reads
+        // it. The player is found first: that screen hides it.
+        GameObject player = GameObject.FindWithTag("Player");
+        yield return null;
         // A floor that can't be finished is cleared and built again on the next frame.
         while (!Build())
         {
             Clear();
             yield return null;
         }
-        GameObject player = GameObject.FindWithTag("Player");
         player.transform.position = startRoom.playerStart.position;
         Generated = true;
     }
