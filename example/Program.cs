@@ -84,10 +84,15 @@ public static class Program
         EngineHost.SetAxis("Mouse Y", -pitch * 0.1f);
         if (enemy != null && !walk && Mathf.Abs(yaw) < 2f && Mathf.Abs(pitch) < 2f) EngineHost.Hold(keys["SHOOT"]);
         else EngineHost.Release(keys["SHOOT"]);
-        bool doorsOpen = UnityEngine.Object.FindObjectsOfType<doorscript>().All(d => !d.Get<GameObject>("closed").activeSelf);
-        if (seen >= 0f && enemy == null && f.ui.cleared.text == "ROOM CLEARED" && doorsOpen)
+        if (seen >= 0f && enemy == null && f.ui.cleared.text == "ROOM CLEARED" && Doors() == "open")
             return $"room cleared on floor 1 with the {WeaponSwitch.currentGun}, HP {PlayerHealth.Health}, {f.ui.timer.timerText.text}";
         return null;
+    }
+
+    static string Doors()
+    {
+        var doors = UnityEngine.Object.FindObjectsOfType<doorscript>();
+        return doors.Length == 0 ? "-" : doors.Any(d => d.Get<GameObject>("closed").activeSelf) ? "locked" : "open";
     }
 
     static string Text(Button card) { return card.GetComponentInChildren<TextMeshProUGUI>(true).text; }
@@ -98,12 +103,10 @@ public static class Program
         int index = SceneManager.GetActiveScene().buildIndex;
         if (index != 3 || f == null) return (key = $"scene {index} ({(index == 0 ? "menu" : "loading")})") + $" | {Time.unscaledTime:0.0}s";
         Vector3 p = f.player.body.transform.position;
-        var doors = UnityEngine.Object.FindObjectsOfType<doorscript>();
-        string door = doors.Length == 0 ? "-" : doors.Any(d => d.Get<GameObject>("closed").activeSelf) ? "locked" : "open";
         string perks = string.Join(", ", f.ui.skills.rowsBuff.GetComponentsInChildren<TextMeshProUGUI>(true).Select(t => t.text.Replace("\n", " ")));
         string state = f.ui.perks.gameObject.activeInHierarchy ? "perk screen" : f.ui.gameOver.activeSelf ? "game over"
             : pausemenu.GameIsPaused ? "paused" : f.ui.cleared.text == "ROOM CLEARED" ? "ROOM CLEARED" : "playing";
-        key = $"scene {index} (floor 1) | enemies left {EnemiesCount.encount} | doors {door} | perks [{perks}] | {state}";
+        key = $"scene {index} (floor 1) | enemies left {EnemiesCount.encount} | doors {Doors()} | perks [{perks}] | {state}";
         return key.Replace(" | enemies", $" | pos ({p.x:0.0}, {p.y:0.0}, {p.z:0.0}) | HP {PlayerHealth.Health} | enemies")
             .Replace(" | perks", $" | timer {f.ui.timer.timerText.text} | perks");
     }

@@ -16,52 +16,28 @@ public static class Scenes
 
     public class MenuScene
     {
-        public Menu menu;
-        public Dictionary<string, Button> buttons = new Dictionary<string, Button>();
-        public Animator transition, cameraAnim;
-        public GameObject leaderboard, links, credits;
-        public TextMeshProUGUI wins, deaths;
+        public Menu menu; public Dictionary<string, Button> buttons = new Dictionary<string, Button>(); public Animator transition, cameraAnim;
+        public GameObject leaderboard, links, credits; public TextMeshProUGUI wins, deaths;
     }
 
     public class PlayerRig
     {
-        public GameObject root, body;
-        public PlayerMovement movement;
-        public PlayerHealth health;
-        public WeaponSwitch weapons;
-        public Camera camera;
-        public CameraShake shake;
-        public RayGun[] guns = new RayGun[8];
-        public Transform hud;
-        public HealthBar bar;
+        public GameObject root, body; public PlayerMovement movement; public PlayerHealth health; public WeaponSwitch weapons; public Camera camera;
+        public CameraShake shake; public RayGun[] guns = new RayGun[8]; public Transform hud; public HealthBar bar;
     }
 
     public class GameUi
     {
-        public pausemenu pause;
-        public KeybindManager keys;
-        public SoundManager sound;
-        public Timer timer;
-        public EnemiesCount enemies;
-        public Typewriter typer;
-        public TextMeshProUGUI cleared;
-        public NextRoom perks;
-        public SkillDisplay skills;
-        public Button[] cards = new Button[8];
-        public Dictionary<string, Button> buttons = new Dictionary<string, Button>();
-        public GameObject pausePanel, gameOver;
-        public Animator transition;
+        public pausemenu pause; public KeybindManager keys; public SoundManager sound; public Timer timer; public EnemiesCount enemies;
+        public Typewriter typer; public TextMeshProUGUI cleared; public NextRoom perks; public SkillDisplay skills;
+        public Button[] cards = new Button[8]; public Dictionary<string, Button> buttons = new Dictionary<string, Button>();
+        public GameObject pausePanel, gameOver; public Animator transition;
     }
 
     public class FloorScene
     {
-        public PlayerRig player;
-        public GameUi ui;
-        public LevelBuilder builder;
-        public StartRoom startRoom;
-        public Room room;
-        public EndRoom endRoom;
-        public GameObject enemy;
+        public PlayerRig player; public GameUi ui; public LevelBuilder builder; public StartRoom startRoom; public Room room;
+        public EndRoom endRoom; public GameObject enemy;
     }
 
     public static GameObject Obj(string name, Transform parent = null, Vector3 pos = default, Vector3? scale = null, bool active = true)
@@ -125,19 +101,14 @@ public static class Scenes
         m.credits = Obj("Credits", canvas, active: false);
         var menu = m.menu = Add<Menu>("Menu", canvas).Set("Leaderboard", m.leaderboard).Set("Links", m.links).Set("Credits", m.credits)
             .Set("transitionAnim", m.transition).Set("transitionCameraAnim", m.cameraAnim);
-        Btn(m.buttons, "NewGame", canvas, () => menu.NewGame(false));
-        Btn(m.buttons, "Rush", canvas, () => menu.NewGame(true));
-        Btn(m.buttons, "Tutorial", canvas, menu.Tutorial);
-        Btn(m.buttons, "Endless", canvas, menu.InfMode);
-        Btn(m.buttons, "Arena", canvas, menu.Arena);
-        Btn(m.buttons, "Quit", canvas, menu.GameQuit);
-        Btn(m.buttons, "LeaderboardOpen", canvas, menu.LeaderboardEnable);
-        Btn(m.buttons, "LeaderboardClose", m.leaderboard.transform, menu.LeaderboardClose);
-        Btn(m.buttons, "CreditsOpen", canvas, menu.CreditsOpen);
-        Btn(m.buttons, "CreditsClose", m.credits.transform, menu.CreditsClose);
-        Btn(m.buttons, "Steam", m.links.transform, menu.OpenSteam);
-        Btn(m.buttons, "Twitter", m.links.transform, menu.OpenTwitter);
-        Btn(m.buttons, "Ost", m.links.transform, menu.OpenOst);
+        var lb = m.leaderboard.transform;
+        var cr = m.credits.transform;
+        var ln = m.links.transform;
+        foreach (var (name, parent, click) in new (string, Transform, UnityAction)[] { ("NewGame", canvas, () => menu.NewGame(false)), ("Rush", canvas, () => menu.NewGame(true)),
+            ("Tutorial", canvas, menu.Tutorial), ("Endless", canvas, menu.InfMode), ("Arena", canvas, menu.Arena), ("Quit", canvas, menu.GameQuit),
+            ("LeaderboardOpen", canvas, menu.LeaderboardEnable), ("LeaderboardClose", lb, menu.LeaderboardClose), ("CreditsOpen", canvas, menu.CreditsOpen),
+            ("CreditsClose", cr, menu.CreditsClose), ("Steam", ln, menu.OpenSteam), ("Twitter", ln, menu.OpenTwitter), ("Ost", ln, menu.OpenOst) })
+            Btn(m.buttons, name, parent, click);
         var counter = Add<CounterManager>("Counters", canvas);
         counter.wins = m.wins = Tmp("Wins", canvas);
         counter.death = m.deaths = Tmp("Deaths", canvas);
