@@ -37,10 +37,10 @@ public class LeadMan : MonoBehaviour
             case 2:
                 _boardName = "endlessBoard";
                 break;
-            case 10:
+            case 13:
                 _boardName = "arenaBoard";
                 break;
-            case 9:
+            case 12:
                 if (PlayerHealth.rushMode) {
                     _boardName = "rushBoard2";
                 }
