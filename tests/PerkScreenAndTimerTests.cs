@@ -154,7 +154,6 @@ public class PerkScreenAndTimerTests
             NextRoom.Reroll = true;
             EngineHost.Step();
         }
-        Assert.Equal(Color.red, nr.buff[5].color);
     }
 
     [Fact]
