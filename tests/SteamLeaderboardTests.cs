@@ -77,7 +77,7 @@ public class SteamLeaderboardTests
     public void TimeBoardKeepsTheFastestRunAndRefillsTheRows()
     {
         PlayerHealth.rushMode = false;
-        LeadMan lead = Scene(9);
+        LeadMan lead = Scene(12);
         lead.UpdateScore(5000);
         EngineHost.Step();
         Click(ui.BtnBeginFillLeaderboardGlobal);
