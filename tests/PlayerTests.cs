@@ -22,7 +22,7 @@ public class PlayerTests
         return go;
     }
 
-    // The player as a floor scene holds it: Root/Holder/Player on a floor, the camera rig, binds and sounds.
+    // The player as a floor scene holds it: Holder/Player on a floor, the camera rig, binds and sounds.
     static PlayerMovement Player()
     {
         EngineHost.Reset();
@@ -39,10 +39,10 @@ public class PlayerTests
         var floor = Add<BoxCollider>("Floor");
         floor.size = new Vector3(400, 1, 400);
         floor.transform.position = new Vector3(0, -0.5f, 0);
-        var root = Add<Transform>("Root");
+        var root = Add<Transform>("Holder");
         var p = new GameObject("Player");
         p.tag = "Player";
-        p.transform.SetParent(Add<Transform>("Holder", root));
+        p.transform.SetParent(root);
         p.transform.position = new Vector3(0, 1, 0);
         rb = p.AddComponent<Rigidbody>();
         p.AddComponent<CapsuleCollider>();
@@ -282,5 +282,116 @@ public class PlayerTests
         Assert.Equal(0, Mathf.DeltaAngle(0, view.transform.localEulerAngles.z), 1);
         Assert.True(anim.GetBool("Stay"));
         Assert.False(anim.GetBool("Right"));
+    }
+
+    static JumpPad Pad(Vector3 at)
+    {
+        var pad = Zone<JumpPad>(at, new Vector3(4, 0.5f, 4));
+        pad.gameObject.AddComponent<AudioSource>();
+        pad.bounce = 30;
+        pad.jump = new AudioClip();
+        return pad;
+    }
+
+    [Fact]
+    public void JumpPadLaunchesThePlayerUpAndAlongTheCamera()
+    {
+        Player();
+        var sound = Pad(new Vector3(0, 0.25f, 8)).GetComponent<AudioSource>();
+        EngineHost.Hold(KeyCode.W);
+        Assert.True(Rise(1) > 25);
+        Assert.True(sound.isPlaying);
+        Assert.True(rb.transform.position.y > 6);
+    }
+
+    [Fact]
+    public void FixedPadLaunchesAlongItsUpAndLeavesOneJumpInTheAir()
+    {
+        Player();
+        var pad = Pad(new Vector3(0, 0.25f, 0)).Set("fixedDirection", true);
+        pad.transform.rotation = Quaternion.Euler(0, 0, -45);
+        rb.transform.position = new Vector3(0, 4, 0);
+        EngineHost.Frames(30);
+        Assert.True(rb.velocity.x > 15 && rb.velocity.y > 10);
+        EngineHost.Hold(KeyCode.Space);
+        Assert.True(Rise(0.1f) > 14);
+        EngineHost.Seconds(0.4f);
+        Assert.True(rb.velocity.y < 0 && rb.transform.position.y > 3);
+    }
+
+    [Fact]
+    public void GravityZoneTurnsGravityUpWhileThePlayerIsInside()
+    {
+        Player();
+        var crate = Add<Rigidbody>("Crate");
+        crate.gameObject.AddComponent<BoxCollider>();
+        crate.transform.position = new Vector3(10, 20, 0);
+        Zone<Gravity>(new Vector3(0, 1, 0), new Vector3(4, 4, 4));
+        EngineHost.Seconds(0.5f);
+        Assert.Equal(new Vector3(0, 5, 0), Physics.gravity);
+        Assert.True(crate.velocity.y > 0);
+        rb.transform.position = new Vector3(0, 1, 20);
+        EngineHost.Seconds(0.5f);
+        Assert.Equal(new Vector3(0, -25, 0), Physics.gravity);
+        Assert.True(crate.velocity.y < 0);
+    }
+
+    [Fact]
+    public void PadCarriesItsRidersWhileMovingBackAndForth()
+    {
+        Player();
+        var pad = Zone<spinPad>(Vector3.zero, new Vector3(20, 2, 20));
+        pad.gameObject.AddComponent<MovingPlatform>().speed = 4;
+        var enemy = Add<BoxCollider>("Enemy");
+        enemy.tag = "Enemy";
+        enemy.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+        enemy.transform.position = new Vector3(4, 0, 0);
+        Transform root = rb.transform.parent;
+        EngineHost.Frames(3);
+        float d = Vector3.Distance(enemy.transform.position, pad.transform.position), min = 0, max = 0;
+        for (int i = 0; i < 300; i++)
+        {
+            EngineHost.Step();
+            min = Mathf.Min(min, pad.transform.position.z);
+            max = Mathf.Max(max, pad.transform.position.z);
+            Assert.Equal(d, Vector3.Distance(enemy.transform.position, pad.transform.position), 3);
+        }
+        Assert.Equal(-5, min, 1);
+        Assert.Equal(5, max, 1);
+        Assert.Same(pad.transform, root.parent);
+        Assert.Same(pad.transform, enemy.transform.parent);
+        rb.transform.position = enemy.transform.position = new Vector3(0, 1, 50);
+        EngineHost.Frames(3);
+        Assert.Null(root.parent);
+        Assert.Null(enemy.transform.parent);
+    }
+
+    [Fact]
+    public void RailSetsItsPathToGrindUntilTheJump()
+    {
+        var pm = Player();
+        var rail = Zone<RailCheck>(new Vector3(0, 1, 0), Vector3.one * 3);
+        var path = Add<PathCreation.PathCreator>("Path");
+        rail.Set("pathToSet", path);
+        EngineHost.Frames(3);
+        Assert.True(pm.grind);
+        Assert.Same(path, pm.path);
+        EngineHost.Hold(KeyCode.Space);
+        EngineHost.Step();
+        Assert.False(pm.grind);
+    }
+
+    [Fact]
+    public void DetectorLetsThePlayerThroughTheBodyItGuards()
+    {
+        Player();
+        var body = Add<BoxCollider>("Body");
+        body.size = new Vector3(6, 1, 1);
+        body.transform.position = new Vector3(0, 0.5f, 8);
+        Add<BoxCollider>("Limb", body.transform).transform.localPosition = Vector3.up;
+        Zone<CollisionDetector>(new Vector3(0, 1, 4), new Vector3(6, 2, 2)).body = body.gameObject;
+        EngineHost.Hold(KeyCode.W);
+        EngineHost.Seconds(1.5f);
+        Assert.True(rb.transform.position.z > 12);
     }
 }
