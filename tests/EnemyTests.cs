@@ -4,27 +4,36 @@ using Xunit;
 
 public class EnemyTests
 {
-    static AudioSource Arrange(Vector3 playerAt)
+    internal static AudioSource Arrange(Vector3 playerAt, Vector3? size = null, int scene = 0)
     {
         EngineHost.Reset();
+        if (scene > 0) EngineHost.LoadScene(scene);
         PlayerHealth.Restart();
         PlayerHealth.Health = 100;
         Score.scoreValue = 0;
+        Shield.ShieldActive = SlowMo.SlowMotion = false;
         var player = new GameObject("Player") { tag = "Player" };
         player.transform.position = playerAt;
         player.AddComponent<Rigidbody>().isKinematic = true;
-        player.AddComponent<BoxCollider>();
+        player.AddComponent<BoxCollider>().size = size ?? Vector3.one;
         var sound = new GameObject("Sound").AddComponent<SoundManager>();
         sound.audioSrc_pool = new[] { sound.gameObject.AddComponent<AudioSource>() };
         return sound.audioSrc_pool[0];
     }
 
-    static EnemyController Enemy(Vector3 at, float hp, float speed = 0, int melee = 0)
+    internal static GameObject Child(GameObject parent, string name, Vector3 at = default)
+    {
+        var c = new GameObject(name);
+        c.transform.SetParent(parent.transform, false);
+        c.transform.localPosition = at;
+        return c;
+    }
+
+    internal static EnemyController Enemy(Vector3 at, float hp, float speed = 0, int melee = 0)
     {
         var e = new GameObject("Robot");
         e.transform.position = at;
-        var hitbox = new GameObject("Hitbox");
-        hitbox.transform.SetParent(e.transform, false);
+        GameObject hitbox = Child(e, "Hitbox");
         hitbox.AddComponent<BoxCollider>().isTrigger = true;
         hitbox.AddComponent<MeleeAttack>().Set("damage", melee);
         e.AddComponent<Rigidbody>().isKinematic = true;
@@ -92,8 +101,7 @@ public class EnemyTests
     {
         AudioSource sfx = Arrange(new Vector3(50, 0, 0));
         EnemyController enemy = Enemy(Vector3.zero, 3);
-        var shield = new GameObject("Shield");
-        shield.transform.SetParent(enemy.transform, false);
+        GameObject shield = Child(enemy.gameObject, "Shield");
         shield.AddComponent<EnemShield>().Set("hp", 4).Set("enemyShield", shield);
         EnemiesCount.encount = 1;
         EngineHost.Step();
@@ -150,10 +158,7 @@ public class EnemyTests
     {
         Arrange(new Vector3(3, 0, 0));
         var laser = new GameObject("Laser");
-        var pointer = new GameObject("Pointer");
-        var beam = new GameObject("Beam");
-        pointer.transform.SetParent(laser.transform, false);
-        beam.transform.SetParent(laser.transform, false);
+        GameObject pointer = Child(laser, "Pointer"), beam = Child(laser, "Beam");
         beam.SetActive(false);
         var hits = laser.AddComponent<BoxCollider>();
         hits.enabled = false;
