@@ -1,0 +1,120 @@
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The objects every combat scene holds: the pause menu's key labels, the key binds, the sound pool, the camera and the player.
+static class Rig
+{
+    public static GameObject Scene()
+    {
+        EngineHost.Reset();
+        PlayerHealth.Restart();
+        PlayerHealth.Health = PlayerHealth.refHealth = 1000;
+        PlayerMovement.speedMult = 1;
+        PlayerMovement.speedAction.Clear();
+        WeaponSwitch.Shotgun = WeaponSwitch.SMG = WeaponSwitch.Railgun = WeaponSwitch.Fists = WeaponSwitch.Silencer = WeaponSwitch.isInSwitchBlockingArea = false;
+        pausemenu.GameIsPaused = Shield.ShieldActive = RayGun.killReload = false;
+        EnemiesCount.encount = Score.scoreValue = 0;
+        var menu = new GameObject("Menu").AddComponent<pausemenu>();
+        menu.enabled = false;
+        menu.Set("keybindButtons", "UP DOWN LEFT RIGHT SLIDE JUMP KICK DASH SHOOT RELOAD SCOPE NEXTGUN PREVGUN RESET".Split(' ')
+            .Select(k => new GameObject(k).AddComponent<Text>().gameObject).ToArray());
+        new GameObject("Keys").AddComponent<KeybindManager>();
+        var sound = new GameObject("Sound");
+        sound.AddComponent<SoundManager>().audioSrc_pool = new[] { sound.AddComponent<AudioSource>(), sound.AddComponent<AudioSource>() };
+        new GameObject("Camera") { tag = "MainCamera" }.AddComponent<Camera>().transform.position = Vector3.up;
+        var player = new GameObject("Player") { tag = "Player" };
+        player.AddComponent<PlayerMovement>().enabled = false;
+        return player;
+    }
+
+    public static EnemyController Enemy(float hp, float z = 10)
+    {
+        var enemy = new GameObject("Enemy") { tag = "Enemy" };
+        enemy.transform.position = new Vector3(0, 1, z);
+        enemy.AddComponent<BoxCollider>();
+        return enemy.AddComponent<EnemyController>().Set("hp", hp);
+    }
+}
+
+public class ShootingTests
+{
+    // The muzzle's RayGun, its gun's GunController and the ammo counter, with the crosshair's hit marker.
+    static (RayGun, GunController, TextMeshPro, GameObject) Pistol(int damage = 1, bool rail = false)
+    {
+        var hit = new GameObject("Hit");
+        hit.AddComponent<Image>();
+        var cross = new GameObject("Crosshair");
+        cross.AddComponent<Animator>();
+        cross.AddComponent<hitmaker>().Set("Hit", hit);
+        var pew = EngineHost.Prefab("Pew");
+        pew.AddComponent<TextMeshPro>();
+        pew.AddComponent<FloatingText>();
+        var tracer = EngineHost.Prefab("Tracer");
+        tracer.AddComponent<ShotBehavior>();
+        var gunObject = new GameObject("PistolHold");
+        var muzzle = new GameObject("Muzzle");
+        muzzle.AddComponent<AudioSource>();
+        var ray = muzzle.AddComponent<RayGun>().Set("shootRate", 0.1f).Set("reloadTime", 0.5f).Set("magazine", 3).Set("damage", damage)
+            .Set("bulletsPerTap", 1).Set("railGun", rail).Set("m_shotPrefab", tracer).Set("m_hitMuzzle", EngineHost.Prefab("Spark"));
+        ray.SecondGunPrefab = gunObject;
+        ray.playerMovement = Object.FindObjectOfType<PlayerMovement>();
+        gunObject.AddComponent<Animator>();
+        var gun = gunObject.AddComponent<GunController>().Set("shootRate", 0.1f).Set("reloadTime", 0.5f).Set("magazine", 3)
+            .Set("m_TextPrefab", pew).Set("m_TextHolder", new GameObject("Texts"));
+        gun.railGun = rail;
+        var ammo = new GameObject("Ammo").AddComponent<TextMeshPro>();
+        var counter = ammo.gameObject.AddComponent<magazinescript>();
+        counter.gunController = gun;
+        counter.Rail = rail;
+        return (ray, gun, ammo, hit);
+    }
+
+    static string[] Popups() => Object.FindObjectsOfType<FloatingText>().Select(f => f.GetComponent<TextMeshPro>().text).ToArray();
+
+    [Fact]
+    public void AShotHitsTheEnemyAhead()
+    {
+        Rig.Scene();
+        var enemy = Rig.Enemy(10);
+        var (_, _, ammo, marker) = Pistol();
+        EngineHost.Hold(KeyCode.Mouse0);
+        EngineHost.Step();
+
+        Assert.Equal(9, enemy.hp);
+        Assert.Equal("2", ammo.text);
+        Assert.Contains(Popups().Single(), new[] { "POW!", "BAM!", "BOOM!" });
+        Assert.Equal(1, marker.GetComponent<Image>().color.a);
+        var tracer = Object.FindObjectOfType<ShotBehavior>();
+        Assert.Equal(new Vector3(0, 1, 9.5f), tracer.m_target);
+        EngineHost.Seconds(0.05f);
+        Assert.Equal(tracer.m_target, tracer.transform.position);
+    }
+
+    [Fact]
+    public void TheMagazineEmptiesReloadsAndReloadsOnRequest()
+    {
+        Rig.Scene();
+        var enemy = Rig.Enemy(100);
+        var (_, _, ammo, _) = Pistol();
+        EngineHost.Hold(KeyCode.Mouse0);
+        EngineHost.Seconds(0.3f);
+        Assert.Equal(97, enemy.hp);
+        Assert.Equal("0", ammo.text);
+        EngineHost.Seconds(0.4f);
+        Assert.Equal(97, enemy.hp);
+        Assert.Equal("3", ammo.text);
+        Assert.Contains("CLANK!", Popups());
+        EngineHost.Seconds(0.2f);
+        Assert.Equal(96, enemy.hp);
+        EngineHost.Release(KeyCode.Mouse0);
+        EngineHost.Press(KeyCode.R);
+        EngineHost.Seconds(0.6f);
+        Assert.Equal("3", ammo.text);
+        EngineHost.Press(KeyCode.R);
+        EngineHost.Press(KeyCode.Mouse0);
+        Assert.Equal(95, enemy.hp);
+    }
+}
