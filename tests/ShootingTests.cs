@@ -35,6 +35,7 @@ static class Rig
         var enemy = new GameObject("Enemy") { tag = "Enemy" };
         enemy.transform.position = new Vector3(0, 1, z);
         enemy.AddComponent<BoxCollider>();
+        enemy.AddComponent<Rigidbody>().isKinematic = true;
         return enemy.AddComponent<EnemyController>().Set("hp", hp);
     }
 }
@@ -116,5 +117,60 @@ public class ShootingTests
         EngineHost.Press(KeyCode.R);
         EngineHost.Press(KeyCode.Mouse0);
         Assert.Equal(95, enemy.hp);
+    }
+
+    static float Shot(EnemyController enemy)
+    {
+        float before = enemy.hp;
+        EngineHost.Press(KeyCode.Mouse0);
+        EngineHost.Seconds(0.6f);
+        return before - enemy.hp;
+    }
+
+    [Fact]
+    public void PelletsOnADeadEnemyCountItDownOnce()
+    {
+        Rig.Scene();
+        var enemy = Rig.Enemy(1);
+        var (ray, _, _, _) = Pistol();
+        ray.Set("bulletsPerTap", 3);
+        WeaponSwitch.Shotgun = true;
+        WeaponSwitch.currentGun = "SHOTGUN";
+        EnemiesCount.encount = 1;
+        Shot(enemy);
+
+        Assert.True(enemy == null);
+        Assert.Equal(0, EnemiesCount.encount);
+        Assert.Equal(1, Score.scoreValue);
+        Assert.Equal(1050, PlayerHealth.Health);
+        Assert.Equal(new[] { "SHOTGUN" }, PlayerMovement.speedAction);
+    }
+
+    [Fact]
+    public void DamagePerksAndHeadshotsRaiseTheDamage()
+    {
+        Rig.Scene();
+        var enemy = Rig.Enemy(1000);
+        var head = new GameObject("Head") { tag = "Head" };
+        head.AddComponent<BoxCollider>();
+        head.transform.SetParent(enemy.transform);
+        head.transform.position = new Vector3(0, 1, 8);
+        Pistol(damage: 2);
+        Assert.Equal(4, Shot(enemy));
+        RayGun.noWeakpointDebuff = true;
+        Assert.Equal(2, Shot(enemy));
+        WeaponSwitch.Silencer = true;
+        RayGun.noWeakpointDebuff = false;
+        Assert.Equal(20, Shot(enemy));
+        head.SetActive(false);
+        RayGun.critBuff = true;
+        Assert.Equal(new float[] { 2, 10 }, Enumerable.Range(0, 12).Select(_ => Shot(enemy)).Distinct().OrderBy(d => d));
+        RayGun.critBuff = false;
+        RayGun.damageBuff = true;
+        Assert.Equal(3, Shot(enemy));
+        RayGun.doubleDamageBuff = true;
+        PlayerHealth.Health = 400;
+        EngineHost.Step();
+        Assert.Equal(5, Shot(enemy));
     }
 }
