@@ -27,6 +27,8 @@ static class Rig
         new GameObject("Camera") { tag = "MainCamera" }.AddComponent<Camera>().transform.position = Vector3.up;
         var player = new GameObject("Player") { tag = "Player" };
         player.AddComponent<PlayerMovement>().enabled = false;
+        player.AddComponent<BoxCollider>();
+        player.AddComponent<Rigidbody>().useGravity = false;
         return player;
     }
 
@@ -172,5 +174,88 @@ public class ShootingTests
         PlayerHealth.Health = 400;
         EngineHost.Step();
         Assert.Equal(5, Shot(enemy));
+    }
+
+    [Fact]
+    public void TheBiggerMagazinePerkDoublesTheShotsBeforeAReload()
+    {
+        Rig.Scene();
+        var enemy = Rig.Enemy(100);
+        RayGun.biggerMagazine = true;
+        var (_, _, ammo, _) = Pistol();
+        EngineHost.Step();
+        Assert.Equal("6", ammo.text);
+        EngineHost.Hold(KeyCode.Mouse0);
+        EngineHost.Seconds(0.65f);
+        Assert.Equal(94, enemy.hp);
+        Assert.Equal("0", ammo.text);
+    }
+
+    [Fact]
+    public void TheRailgunChargesAndFiresOnReleaseWithItsCharge()
+    {
+        Rig.Scene();
+        var enemy = Rig.Enemy(100);
+        var (_, _, ammo, _) = Pistol(damage: 10, rail: true);
+        WeaponSwitch.Railgun = true;
+        EngineHost.Hold(KeyCode.Mouse0);
+        EngineHost.Seconds(1.2f);
+        Assert.Equal("100%", ammo.text);
+        Assert.Equal(100, enemy.hp);
+        EngineHost.Release(KeyCode.Mouse0);
+        EngineHost.Step();
+        Assert.Equal(90, enemy.hp);
+        Assert.Equal("0%", ammo.text);
+        EngineHost.Seconds(0.4f);
+        EngineHost.Press(KeyCode.Mouse0);
+        EngineHost.Step();
+        Assert.InRange(enemy.hp, 84, 86);
+    }
+
+    [Fact]
+    public void AShotProjectileTurnsBackAndSparesThePlayer()
+    {
+        Rig.Scene();
+        Pistol();
+        EnemyProjectile Projectile(float x)
+        {
+            var bullet = new GameObject("Bullet") { tag = "Bullet" };
+            bullet.transform.position = new Vector3(x, 1, 5);
+            bullet.AddComponent<BoxCollider>().isTrigger = true;
+            var p = bullet.AddComponent<EnemyProjectile>().Set("speed", 5f).Set("damage", 10);
+            p.setTarget(Vector3.zero);
+            return p;
+        }
+        var shot = Projectile(0);
+        Projectile(3);
+        EngineHost.Press(KeyCode.Mouse0);
+        EngineHost.Seconds(2);
+        Assert.True(shot.transform.position.z > 10);
+        Assert.Equal(990, PlayerHealth.Health);
+    }
+
+    [Fact]
+    public void ScopeZoomsWhileHeldAndAShotShakesTheCamera()
+    {
+        Rig.Scene();
+        Pistol();
+        var cam = Camera.main;
+        cam.fieldOfView = 100;
+        var zoom = new GameObject("Zoom");
+        zoom.SetActive(false);
+        cam.gameObject.AddComponent<CameraShake>().Set("duration", 0.2f).Set("slowDownAmount", 1f).Set("m_MainCamera", cam).Set("zoom_int", zoom).power = 0.5f;
+        EngineHost.Hold(KeyCode.Mouse1);
+        EngineHost.Seconds(0.1f);
+        Assert.Equal(70, cam.fieldOfView);
+        Assert.True(zoom.activeSelf);
+        EngineHost.Release(KeyCode.Mouse1);
+        EngineHost.Seconds(0.2f);
+        Assert.Equal(100, cam.fieldOfView);
+        Assert.False(zoom.activeSelf);
+        EngineHost.Press(KeyCode.Mouse0);
+        EngineHost.Step();
+        Assert.NotEqual(Vector3.up, cam.transform.position);
+        EngineHost.Seconds(0.3f);
+        Assert.Equal(Vector3.up, cam.transform.position);
     }
 }
