@@ -1,0 +1,81 @@
+using UnityEngine;
+using Xunit;
+
+public class PerkObjectTests
+{
+    static GameObject Field(float z, int damage, int enemyDamage = 0, bool playerField = false, bool heal = false)
+    {
+        var field = new GameObject("Field");
+        field.transform.position = new Vector3(0, 0, z);
+        field.AddComponent<BoxCollider>().isTrigger = true;
+        field.AddComponent<ForceField>().Set("damage", damage).Set("EnemyDamage", enemyDamage).Set("playerField", playerField).Set("healField", heal);
+        return field;
+    }
+
+    [Fact]
+    public void TheShieldTakesTheFieldsHitsHealsAndBreaks()
+    {
+        var player = Rig.Scene();
+        Shield.ShieldBuff = ForceField.FieldDebuff = true;
+        var sprites = new[] { new Sprite(), new Sprite(), new Sprite() };
+        var look = new GameObject("ShieldSprite").AddComponent<SpriteRenderer>();
+        var shield = new GameObject("Shield");
+        shield.AddComponent<Shield>().Set("ShieldDamage", sprites).Set("spriteRenderer", look);
+        Field(5, 20);
+        EngineHost.Step();
+        Assert.Equal(30, Shield.ShieldHP);
+        player.transform.position = new Vector3(0, 0, 5);
+        EngineHost.Seconds(0.5f);
+        Assert.Equal(20, Shield.ShieldHP);
+        Assert.Same(sprites[1], look.sprite);
+        player.transform.position = Vector3.zero;
+        EngineHost.Seconds(1.5f);
+        Assert.Equal(30, Shield.ShieldHP);
+        Assert.Same(sprites[0], look.sprite);
+        player.transform.position = new Vector3(0, 0, 5);
+        EngineHost.Seconds(5);
+        Assert.True(shield == null);
+        Assert.False(Shield.ShieldActive);
+        Assert.Equal(980, PlayerHealth.Health);
+    }
+
+    [Fact]
+    public void ThePlayerExplodesEveryFiveSecondsWithThePerk()
+    {
+        EngineHost.Reset();
+        PlayerExplosion.playerExplode = false;
+        var idle = new GameObject("Idle").AddComponent<PlayerExplosion>();
+        EngineHost.Step();
+        PlayerExplosion.playerExplode = true;
+        var body = new GameObject("Body").AddComponent<PlayerExplosion>().Set("collisionExplosion", EngineHost.Prefab("Boom"));
+        EngineHost.Seconds(4.9f);
+        Assert.False(idle.gameObject.activeSelf);
+        Assert.Equal(0, body.transform.childCount);
+        EngineHost.Seconds(0.2f);
+        Assert.Equal(1, body.transform.childCount);
+        EngineHost.Seconds(5);
+        Assert.Equal(2, body.transform.childCount);
+    }
+
+    [Fact]
+    public void FieldsNeedTheirPerksThenHealThePlayerOrHurtEnemiesInside()
+    {
+        var player = Rig.Scene();
+        var hurt = Field(0, 10);
+        var aura = Field(3, 0, 4, playerField: true);
+        EngineHost.Step();
+        Assert.False(hurt.activeSelf || aura.activeSelf);
+        ForceField.FieldDebuff = ForceField.FieldBuff = Shield.ShieldActive = true;
+        Shield.ShieldHP = 30;
+        Field(0, -10, heal: true);
+        aura = Field(3, 0, 4, playerField: true);
+        var enemy = Rig.Enemy(20, 3);
+        EngineHost.Seconds(1.5f);
+        Assert.Equal(1020, PlayerHealth.Health);
+        Assert.Equal(30, Shield.ShieldHP);
+        Assert.Equal(12, enemy.hp);
+        enemy.transform.position = new Vector3(0, 1, 10);
+        EngineHost.Seconds(2);
+        Assert.Equal(12, enemy.hp);
+    }
+}
