@@ -29,8 +29,8 @@ public class MeleeTests
     [Fact]
     public void KickSwingsTheLegIntoTheEnemy()
     {
-        Rig.Scene();
-        var enemy = Rig.Enemy(10, 1.5f);
+        Combat.Scene();
+        var enemy = Combat.Enemy(10, 1.5f);
         var (box, hud) = Legs();
         EngineHost.Hold(KeyCode.F);
         EngineHost.Step();
@@ -49,8 +49,8 @@ public class MeleeTests
     [Fact]
     public void AKickKillCountsOnceAndPushesBodiesNearby()
     {
-        Rig.Scene();
-        var enemy = Rig.Enemy(2, 1.5f);
+        Combat.Scene();
+        var enemy = Combat.Enemy(2, 1.5f);
         var crate = new GameObject("Crate");
         crate.transform.position = new Vector3(2, 1, 1);
         crate.AddComponent<BoxCollider>();
@@ -69,8 +69,8 @@ public class MeleeTests
     [Fact]
     public void MeleePerksAddDamageGrowTheLegAndHealOnAKickedBullet()
     {
-        Rig.Scene();
-        var enemy = Rig.Enemy(10, 1.5f);
+        Combat.Scene();
+        var enemy = Combat.Enemy(10, 1.5f);
         RayGun.damageBuff = KickTrigger.legLong = KickTrigger.reflectHeal = true;
         var bullet = new GameObject("Bullet") { tag = "Bullet" };
         bullet.transform.position = new Vector3(-0.5f, 1, 1);

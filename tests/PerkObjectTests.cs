@@ -15,7 +15,7 @@ public class PerkObjectTests
     [Fact]
     public void TheShieldTakesTheFieldsHitsHealsAndBreaks()
     {
-        var player = Rig.Scene();
+        var player = Combat.Scene();
         Shield.ShieldBuff = ForceField.FieldDebuff = true;
         var sprites = new[] { new Sprite(), new Sprite(), new Sprite() };
         var look = new GameObject("ShieldSprite").AddComponent<SpriteRenderer>();
@@ -60,7 +60,7 @@ public class PerkObjectTests
     [Fact]
     public void FieldsNeedTheirPerksThenHealThePlayerOrHurtEnemiesInside()
     {
-        var player = Rig.Scene();
+        var player = Combat.Scene();
         var hurt = Field(0, 10);
         var aura = Field(3, 0, 4, playerField: true);
         EngineHost.Step();
@@ -69,7 +69,7 @@ public class PerkObjectTests
         Shield.ShieldHP = 30;
         Field(0, -10, heal: true);
         aura = Field(3, 0, 4, playerField: true);
-        var enemy = Rig.Enemy(20, 3);
+        var enemy = Combat.Enemy(20, 3);
         EngineHost.Seconds(1.5f);
         Assert.Equal(1020, PlayerHealth.Health);
         Assert.Equal(30, Shield.ShieldHP);

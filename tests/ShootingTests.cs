@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 // The objects every combat scene holds: the pause menu's key labels, the key binds, the sound pool, the camera and the player.
-static class Rig
+static class Combat
 {
     public static GameObject Scene()
     {
@@ -44,8 +44,8 @@ static class Rig
 
 public class ShootingTests
 {
-    // The muzzle's RayGun, its gun's GunController and the ammo counter, with the crosshair's hit marker.
-    static (RayGun, GunController, TextMeshPro, GameObject) Pistol(int damage = 1, bool rail = false)
+    // The muzzle's RayGun, its gun's GunController (updated after it), the ammo counter and the crosshair's hit marker.
+    static (RayGun, TextMeshPro, GameObject) Pistol(int damage = 1, bool rail = false)
     {
         var hit = new GameObject("Hit");
         hit.AddComponent<Image>();
@@ -57,8 +57,8 @@ public class ShootingTests
         pew.AddComponent<FloatingText>();
         var tracer = EngineHost.Prefab("Tracer");
         tracer.AddComponent<ShotBehavior>();
-        var gunObject = new GameObject("PistolHold");
         var muzzle = new GameObject("Muzzle");
+        var gunObject = new GameObject("PistolHold");
         muzzle.AddComponent<AudioSource>();
         var ray = muzzle.AddComponent<RayGun>().Set("shootRate", 0.1f).Set("reloadTime", 0.5f).Set("magazine", 3).Set("damage", damage)
             .Set("bulletsPerTap", 1).Set("railGun", rail).Set("m_shotPrefab", tracer).Set("m_hitMuzzle", EngineHost.Prefab("Spark"));
@@ -72,7 +72,7 @@ public class ShootingTests
         var counter = ammo.gameObject.AddComponent<magazinescript>();
         counter.gunController = gun;
         counter.Rail = rail;
-        return (ray, gun, ammo, hit);
+        return (ray, ammo, hit);
     }
 
     static string[] Popups() => Object.FindObjectsOfType<FloatingText>().Select(f => f.GetComponent<TextMeshPro>().text).ToArray();
@@ -80,9 +80,9 @@ public class ShootingTests
     [Fact]
     public void AShotHitsTheEnemyAhead()
     {
-        Rig.Scene();
-        var enemy = Rig.Enemy(10);
-        var (_, _, ammo, marker) = Pistol();
+        Combat.Scene();
+        var enemy = Combat.Enemy(10);
+        var (_, ammo, marker) = Pistol();
         EngineHost.Hold(KeyCode.Mouse0);
         EngineHost.Step();
 
@@ -99,9 +99,9 @@ public class ShootingTests
     [Fact]
     public void TheMagazineEmptiesReloadsAndReloadsOnRequest()
     {
-        Rig.Scene();
-        var enemy = Rig.Enemy(100);
-        var (_, _, ammo, _) = Pistol();
+        Combat.Scene();
+        var enemy = Combat.Enemy(100);
+        var (_, ammo, _) = Pistol();
         EngineHost.Hold(KeyCode.Mouse0);
         EngineHost.Seconds(0.3f);
         Assert.Equal(97, enemy.hp);
@@ -112,6 +112,7 @@ public class ShootingTests
         Assert.Contains("CLANK!", Popups());
         EngineHost.Seconds(0.2f);
         Assert.Equal(96, enemy.hp);
+        Assert.Equal("2", ammo.text);
         EngineHost.Release(KeyCode.Mouse0);
         EngineHost.Press(KeyCode.R);
         EngineHost.Seconds(0.6f);
@@ -132,9 +133,9 @@ public class ShootingTests
     [Fact]
     public void PelletsOnADeadEnemyCountItDownOnce()
     {
-        Rig.Scene();
-        var enemy = Rig.Enemy(1);
-        var (ray, _, _, _) = Pistol();
+        Combat.Scene();
+        var enemy = Combat.Enemy(1);
+        var (ray, _, _) = Pistol();
         ray.Set("bulletsPerTap", 3);
         WeaponSwitch.Shotgun = true;
         WeaponSwitch.currentGun = "SHOTGUN";
@@ -151,8 +152,8 @@ public class ShootingTests
     [Fact]
     public void DamagePerksAndHeadshotsRaiseTheDamage()
     {
-        Rig.Scene();
-        var enemy = Rig.Enemy(1000);
+        Combat.Scene();
+        var enemy = Combat.Enemy(1000);
         var head = new GameObject("Head") { tag = "Head" };
         head.AddComponent<BoxCollider>();
         head.transform.SetParent(enemy.transform);
@@ -179,10 +180,10 @@ public class ShootingTests
     [Fact]
     public void TheBiggerMagazinePerkDoublesTheShotsBeforeAReload()
     {
-        Rig.Scene();
-        var enemy = Rig.Enemy(100);
+        Combat.Scene();
+        var enemy = Combat.Enemy(100);
         RayGun.biggerMagazine = true;
-        var (_, _, ammo, _) = Pistol();
+        var (_, ammo, _) = Pistol();
         EngineHost.Step();
         Assert.Equal("6", ammo.text);
         EngineHost.Hold(KeyCode.Mouse0);
@@ -194,9 +195,9 @@ public class ShootingTests
     [Fact]
     public void TheRailgunChargesAndFiresOnReleaseWithItsCharge()
     {
-        Rig.Scene();
-        var enemy = Rig.Enemy(100);
-        var (_, _, ammo, _) = Pistol(damage: 10, rail: true);
+        Combat.Scene();
+        var enemy = Combat.Enemy(100);
+        var (_, ammo, _) = Pistol(damage: 10, rail: true);
         WeaponSwitch.Railgun = true;
         EngineHost.Hold(KeyCode.Mouse0);
         EngineHost.Seconds(1.2f);
@@ -215,7 +216,7 @@ public class ShootingTests
     [Fact]
     public void AShotProjectileTurnsBackAndSparesThePlayer()
     {
-        Rig.Scene();
+        Combat.Scene();
         Pistol();
         EnemyProjectile Projectile(float x)
         {
@@ -237,7 +238,7 @@ public class ShootingTests
     [Fact]
     public void ScopeZoomsWhileHeldAndAShotShakesTheCamera()
     {
-        Rig.Scene();
+        Combat.Scene();
         Pistol();
         var cam = Camera.main;
         cam.fieldOfView = 100;

@@ -30,7 +30,7 @@ public class WeaponSwitchTests
     [Fact]
     public void KeysAndWheelSwitchAmongTheUnlockedWeapons()
     {
-        Rig.Scene();
+        Combat.Scene();
         WeaponSwitch.PistolActive = WeaponSwitch.ShotgunActive = true;
         var guns = Holder();
         EngineHost.Step();
@@ -57,12 +57,12 @@ public class WeaponSwitchTests
     [Fact]
     public void TheListHoldsTheFistsAndEachUnlockedWeapon()
     {
-        Rig.Scene();
+        Combat.Scene();
         var fists = Holder();
         EngineHost.Step();
         EngineHost.Press(KeyCode.E);
         Assert.Equal("PunchHold", Held(fists));
-        Rig.Scene();
+        Combat.Scene();
         WeaponSwitch.PistolActive = WeaponSwitch.ShotgunActive = WeaponSwitch.SMGActive = WeaponSwitch.GrenadeActive = true;
         WeaponSwitch.RailgunActive = WeaponSwitch.LongshotActive = WeaponSwitch.SilencerActive = true;
         var guns = Holder();
@@ -80,7 +80,7 @@ public class WeaponSwitchTests
     [Fact]
     public void ASwitchBlocksShootingForTheCooldownAndCanHurt()
     {
-        Rig.Scene();
+        Combat.Scene();
         WeaponSwitch.PistolActive = WeaponSwitch.switchDamage = true;
         Holder();
         EngineHost.Step();
@@ -89,7 +89,7 @@ public class WeaponSwitchTests
         Assert.Equal(985, PlayerHealth.Health);
         EngineHost.Seconds(0.2f);
         Assert.False(WeaponSwitch.cantShoot);
-        Rig.Scene();
+        Combat.Scene();
         WeaponSwitch.PistolActive = WeaponSwitch.switchDamage = WeaponSwitch.biggerCooldown = Shield.ShieldActive = true;
         Shield.ShieldHP = 30;
         Holder();
@@ -109,7 +109,7 @@ public class WeaponSwitchTests
     [Fact]
     public void SwapBlockAndRandomWeaponKeepTheWeaponInHand()
     {
-        Rig.Scene();
+        Combat.Scene();
         WeaponSwitch.PistolActive = WeaponSwitch.swapBlock = EnemiesCount.doorscl = true;
         var guns = Holder();
         EngineHost.Step();
@@ -147,7 +147,7 @@ public class WeaponSwitchTests
     [Fact]
     public void TheTutorialPickupPutsTheGunInHand()
     {
-        var player = Rig.Scene();
+        var player = Combat.Scene();
         WeaponSwitch.PistolActive = true;
         var guns = Holder(tutorial: true);
         var model = new GameObject("PickupModel");
