@@ -27,7 +27,7 @@ namespace UnityEngine
 
         internal static void ResetState()
         {
-            foreach (GameObject g in gameObjects) g.destroyed = true;
+            foreach (GameObject g in gameObjects) { g.destroyed = true; g.components.ForEach(c => c.destroyed = true); }
             foreach (Coroutine c in coroutines) c.done = true;
             gameObjects.Clear();
             pendingDestroys.Clear();
