@@ -10,7 +10,8 @@ public class EnemyTests
         if (scene > 0) EngineHost.LoadScene(scene);
         PlayerHealth.Restart();
         PlayerHealth.Health = 100;
-        Score.scoreValue = 0;
+        PlayerHealth.rushMode = false;
+        Score.scoreValue = EnemiesCount.encount = 0;
         Shield.ShieldActive = SlowMo.SlowMotion = false;
         var player = new GameObject("Player") { tag = "Player" };
         player.transform.position = playerAt;

@@ -398,7 +398,7 @@ public class PlayerTests
     static PlayerHealth Health()
     {
         var pm = Player();
-        PlayerHealth.easyMode = false;
+        PlayerHealth.easyMode = PlayerHealth.rushMode = false;
         var colours = new[] { Color.green, Color.yellow, Color.red };
         bar = Add<HealthBar>("HealthBar");
         bar.slider = bar.gameObject.AddComponent<Slider>();
