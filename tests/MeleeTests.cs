@@ -67,15 +67,16 @@ public class MeleeTests
     }
 
     [Fact]
-    public void MeleePerksAddDamageGrowTheLegAndHealOnAKickedBullet()
+    public void MeleePerksAddDamageGrowTheLegAndAKickedBulletFliesBackAndHeals()
     {
         Combat.Scene();
         var enemy = Combat.Enemy(10, 1.5f);
         RayGun.damageBuff = KickTrigger.legLong = KickTrigger.reflectHeal = true;
         var bullet = new GameObject("Bullet") { tag = "Bullet" };
-        bullet.transform.position = new Vector3(-0.5f, 1, 1);
+        bullet.transform.position = new Vector3(-0.5f, 1, 1.4f);
         bullet.AddComponent<BoxCollider>().isTrigger = true;
         bullet.AddComponent<Rigidbody>().useGravity = false;
+        bullet.AddComponent<EnemyProjectile>().Set("speed", 1f).setTarget(Vector3.zero);
         var (box, _) = Legs();
         Random.InitState(3);
         EngineHost.Press(KeyCode.F);
@@ -84,5 +85,7 @@ public class MeleeTests
         Assert.Equal(1.2f, box.transform.localScale.y, 3);
         Assert.Equal(1500, PlayerHealth.Health);
         Assert.True(SlowMo.SlowMotion);
+        EngineHost.Seconds(1f);
+        Assert.True(bullet.transform.position.z > 1.5f);
     }
 }
