@@ -50,26 +50,7 @@ public class EnemyProjectile : MonoBehaviour, IPooledObject
     {
         if (collision.tag == "Player" && !deflected)
         {
-            // The hit MeleeAttack lands.
-            DamageScreen.a = 0.8f;
-            SoundManager.PlaySound("Damage");
-            CameraShake.shouldShake = true;
-            PlayerMovement.speedMult -= 0.2f;
-            if (Shield.ShieldActive)
-            {
-                Shield.ShieldHP -= 10;
-            }
-            else
-            {
-                if (EnemyController.attackboostenemy)
-                {
-                    PlayerHealth.Health -= 2 * damage;
-                }
-                else
-                {
-                    PlayerHealth.Health -= damage;
-                }
-            }
+            MeleeAttack.HitPlayer(damage);
             Destroy(gameObject);
         }
     }

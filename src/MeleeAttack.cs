@@ -14,30 +14,36 @@ public class MeleeAttack : MonoBehaviour
     {
         if(collision.tag == "Player" && canAttack == true)
         {
-            DamageScreen.a = 0.8f;
-            SoundManager.PlaySound("Damage");
-            CameraShake.shouldShake = true;
-            PlayerMovement.speedMult -= 0.2f;
-            if (Shield.ShieldActive)
-            {
-                // The shield always loses a flat 10, whatever the damage or the boost.
-                Shield.ShieldHP -= 10;
-            }
-            else
-            {
-                if (EnemyController.attackboostenemy)
-                {
-                    PlayerHealth.Health -= 2 * damage;
-                }
-                else
-                {
-                    PlayerHealth.Health -= damage;
-                }
-                
-            }
+            HitPlayer(damage);
             // Without this gate, brushing the trigger repeatedly would land a hit on every entry.
             canAttack = false;
             StartCoroutine("cooldown");
+        }
+    }
+
+    // The hit on the player that enemy projectiles land too.
+    public static void HitPlayer(int damage)
+    {
+        DamageScreen.a = 0.8f;
+        SoundManager.PlaySound("Damage");
+        CameraShake.shouldShake = true;
+        PlayerMovement.speedMult -= 0.2f;
+        if (Shield.ShieldActive)
+        {
+            // The shield always loses a flat 10, whatever the damage or the boost.
+            Shield.ShieldHP -= 10;
+        }
+        else
+        {
+            if (EnemyController.attackboostenemy)
+            {
+                PlayerHealth.Health -= 2 * damage;
+            }
+            else
+            {
+                PlayerHealth.Health -= damage;
+            }
+
         }
     }
 
