@@ -282,7 +282,8 @@ public static class Scenes
         pm.Set("pauseMenuUI", g.pausePanel).Set("nextRoomUI", perkPanel).Set("gameOverUI", g.gameOver).Set("Links", Obj("Links", canvas))
             .Set("speedTimeDisplay", splits.gameObject).Set("m_MainCamera", p.camera).Set("psx", p.camera.GetComponent<PSXEffects>())
             .Set("vhs", p.camera.GetComponent<Kino.Tube>()).Set("binary_pause", p.camera.GetComponent<Kino.Binary>())
-            .Set("m_animator", g.pausePanel.AddComponent<Animator>()).Set("audioMixer", Res<AudioMixer>("Mixer")).Set("musicMixer", Res<AudioMixer>("MusicMixer"))
+            .Set("m_animator", g.pausePanel.AddComponent<Animator>().Set("_runtimeAnimatorController", new RuntimeAnimatorController
+            { transitions = { ["Settings"] = "Settings", ["Keys"] = "KeyBindings", ["Menu"] = "Menu" } })).Set("audioMixer", Res<AudioMixer>("Mixer")).Set("musicMixer", Res<AudioMixer>("MusicMixer"))
             .Set("volumeSlider", S("Volume", -80f, 0f, pm.SetVolume)).Set("musicSlider", S("Music", -80f, 0f, pm.SetMusic))
             .Set("FovSlider", S("FOV", 60f, 130f, pm.SetFOV)).Set("SensSlider", S("Sensitivity", 1f, 300f, pm.SetSens))
             .Set("ShakeSlider", S("Shake", 0f, 0.01f, pm.SetShake)).Set("FPSSlider", S("FPS", 30f, 300f, pm.SetFPS))

@@ -51,7 +51,7 @@ public class EnemyProjectile : MonoBehaviour, IPooledObject
         if (collision.tag == "Player" && !deflected)
         {
             MeleeAttack.HitPlayer(damage);
-            Destroy(gameObject);
+            gameObject.SetActive(false);
         }
     }
 }

@@ -136,6 +136,7 @@ public class KeybindManager : MonoBehaviour
             string myKey = binds.FirstOrDefault(x => x.Value == keyBind).Key;
             binds[myKey] = KeyCode.None;
             pausemenu.MyInstance.UpdateKeyText(myKey, KeyCode.None);
+            PlayerPrefs.SetString(myKey, KeyCode.None.ToString());
         }
 
         binds[key] = keyBind;

@@ -142,7 +142,7 @@ public class PlayfabManager : MonoBehaviour
     
     private void BadNames(string input)
     {
-        if (badWords.Any(x=>x.Contains(input.ToLower())) || input == null)
+        if (badWords.Any(x=>input.ToLower().Contains(x)) || input == null)
         {
             banName = true;
         }

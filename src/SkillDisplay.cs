@@ -93,7 +93,7 @@ public class SkillDisplay : MonoBehaviour
                 skillName = "Grenade\nLauncher";
                 break;
             case 3:
-                skillName = "Fists";
+                skillName = "Pistol";
                 break;
             case 4:
                 skillName = "SMG";

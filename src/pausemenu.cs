@@ -12,6 +12,7 @@ using UnityEngine.Pool;
 /// loads and saves options. Gameplay input and death handling in Update run only when menu is
 /// false.
 /// </summary>
+[DefaultExecutionOrder(-1)]
 public class pausemenu : MonoBehaviour
 {
     private static pausemenu instance;

@@ -74,7 +74,7 @@ public class HazardTests
         p.transform.rotation = Quaternion.LookRotation(Vector3.forward);
         p.setPoint();
         EngineHost.Seconds(0.5f);
-        Assert.True(p == null);
+        Assert.False(p.gameObject.activeSelf);
         Assert.Equal(40, Shield.ShieldHP);
         Assert.Equal(100, PlayerHealth.Health);
     }

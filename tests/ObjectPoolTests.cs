@@ -62,5 +62,8 @@ public class ObjectPoolTests
         Spawn(Vector3.zero);
         EngineHost.Frames(3);
         Assert.Equal(90, PlayerHealth.Health);
+        Spawn(Vector3.zero);
+        EngineHost.Frames(3);
+        Assert.Equal(80, PlayerHealth.Health);
     }
 }

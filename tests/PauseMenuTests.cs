@@ -164,6 +164,50 @@ public class PauseMenuTests
         Assert.True(Object.FindObjectOfType<SoundManager>().audioSrc_pool[0].isPlaying);
     }
 
+    // Floor 1 as its scene holds it (Scenes), past the run's first perk screen.
+    static Scenes.FloorScene FloorOne()
+    {
+        EngineHost.Reset();
+        PlayerHealth.Restart();
+        PlayerHealth.rushMode = false;
+        Timer.infFirst = true;
+        Scenes.FloorScene f = null;
+        SceneManager.sceneLoaded += (scene, mode) => f = Scenes.Floor();
+        EngineHost.LoadScene(3);
+        EngineHost.Step();
+        return f;
+    }
+
+    [Fact]
+    public void DeathOnAFloorOutsideTheSafeRoomShowsGameOverAndCountsIt()
+    {
+        var f = FloorOne();
+        KeyCode up = KeybindManager.Instance.Keybinds["UP"];
+        EngineHost.Hold(up);
+        for (int i = 0; i < 600 && !Timer.timeractive; i++) EngineHost.Step();
+        EngineHost.Release(up);
+        Assert.False(f.ui.gameOver.activeSelf);
+        PlayerHealth.Health = 0;
+        EngineHost.Step();
+        Assert.True(f.ui.gameOver.activeSelf && pausemenu.GameIsPaused);
+        Assert.Equal(1, PlayerPrefs.GetInt("DeathCount"));
+    }
+
+    [Fact]
+    public void EscapeInTheSettingsOrKeyBindingsPanelStepsBackToThePauseMenu()
+    {
+        var f = FloorOne();
+        foreach (string panel in new[] { "Settings", "Keys" })
+        {
+            Esc();
+            f.ui.buttons[panel].onClick.Invoke();
+            Esc();
+            Assert.True(pausemenu.GameIsPaused);
+            Esc();
+            Assert.False(pausemenu.GameIsPaused);
+        }
+    }
+
     [Fact]
     public void HoldingResetFillsTheRebootBarAndRestartsFromFloorOneEvenWhilePaused()
     {
@@ -323,6 +367,11 @@ public class PauseMenuTests
         EngineHost.QueueKeyEvent(KeyCode.L);
         EngineHost.Step();
         Assert.Equal(KeyCode.K, KeybindManager.Instance.Keybinds["JUMP"]);
+
+        Click(pm, "NEXTGUN");
+        EngineHost.Hold(KeyCode.Mouse3);
+        EngineHost.Step();
+        Assert.Equal((KeyCode.Mouse3, "Mouse3"), (KeybindManager.Instance.Keybinds["NEXTGUN"], PlayerPrefs.GetString("NEXTGUN")));
     }
 
     [Fact]
@@ -350,7 +399,7 @@ public class PauseMenuTests
         EngineHost.Release(KeyCode.K);
 
         pm = Scene(4);
-        Assert.Equal((KeyCode.Mouse1, KeyCode.K, "K"), (KeybindManager.Instance.Keybinds["SHOOT"], KeybindManager.Instance.Keybinds["RESET"], Label(pm, "RESET")));
+        Assert.Equal((KeyCode.Mouse1, KeyCode.None, "None", KeyCode.K, "K"), (KeybindManager.Instance.Keybinds["SHOOT"], KeybindManager.Instance.Keybinds["SCOPE"], Label(pm, "SCOPE"), KeybindManager.Instance.Keybinds["RESET"], Label(pm, "RESET")));
         Click(KeybindManager.Instance.DefaultBind);
         Assert.Equal(("LMB", "RMB", "T", "T"), (Label(pm, "SHOOT"), Label(pm, "SCOPE"), Label(pm, "RESET"), PlayerPrefs.GetString("RESET")));
     }

@@ -74,8 +74,11 @@ public class PerkObjectTests
         Assert.Equal(1020, PlayerHealth.Health);
         Assert.Equal(30, Shield.ShieldHP);
         Assert.Equal(12, enemy.hp);
+        Combat.Enemy(1, 3).TakeDamage(5, false);
+        EngineHost.Seconds(1);
+        Assert.Equal(8, enemy.hp);
         enemy.transform.position = new Vector3(0, 1, 10);
         EngineHost.Seconds(2);
-        Assert.Equal(12, enemy.hp);
+        Assert.Equal(8, enemy.hp);
     }
 }

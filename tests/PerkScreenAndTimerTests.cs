@@ -246,7 +246,7 @@ public class PerkScreenAndTimerTests
         EngineHost.Reset();
         PlayerHealth.Restart();
         pausemenu.GameIsPaused = false;
-        NextRoom.numspicked[0] = NextRoom.numspicked[150] = true;
+        NextRoom.numspicked[2] = NextRoom.numspicked[150] = true;
         var row = EngineHost.Prefab("row");
         Ui<TextMeshProUGUI>(row.transform);
         var holder = new GameObject("skills");
@@ -259,7 +259,7 @@ public class PerkScreenAndTimerTests
         EngineHost.Hold(KeyCode.Tab);
         EngineHost.Step();
         Assert.True(holder.activeSelf);
-        Assert.Equal("Shotgun", sd.rowsBuff.GetComponentInChildren<TextMeshProUGUI>().text);
+        Assert.Equal("Pistol", sd.rowsBuff.GetComponentInChildren<TextMeshProUGUI>().text);
         Assert.Equal(1, sd.rowsBuff.childCount);
         Assert.Equal("50% Chance\nFor Blind Buff", sd.rowsDebuff.GetComponentInChildren<TextMeshProUGUI>().text);
         EngineHost.Release(KeyCode.Tab);

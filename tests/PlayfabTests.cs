@@ -83,21 +83,22 @@ public class PlayfabTests
         PlayfabManager pf = Scene(true);
         EngineHost.Step();
 
+        pf.nameInput.text = "Idiot99";
         Click(pf.SubmitNameButton);
         Assert.True(pf.badName.enabled);
+        Assert.Equal("", pf.nameInput.text);
 
         pf.badName.enabled = false;
         pf.nameInput.text = "ab";
         Click(pf.SubmitNameButton);
-        Assert.False(pf.badName.enabled);
+        Assert.False(pf.badName.enabled || pf.leaderboardWindow.activeSelf);
         Assert.Equal("ab", pf.nameInput.text);
-
-        pf.nameInput.text = "Idiot";
-        Click(pf.SubmitNameButton);
-        Assert.True(pf.badName.enabled);
-        Assert.Equal("", pf.nameInput.text);
         Assert.True(pf.nameWindow.activeSelf);
-        Assert.False(pf.leaderboardWindow.activeSelf);
+
+        pf.nameInput.text = "Stu";
+        Click(pf.SubmitNameButton);
+        Assert.False(pf.badName.enabled || pf.nameWindow.activeSelf);
+        Assert.True(pf.leaderboardWindow.activeSelf);
     }
 
     [Fact]

@@ -98,7 +98,8 @@ public class SoundTests
         world.clip = new AudioClip();
         world.loop = true;
         world.gameObject.AddComponent<DisableAudioWhenPaused>();
-        world.Play();
+        EngineHost.Step();
+        Assert.True(world.isPlaying);
 
         pausemenu.GameIsPaused = true;
         EngineHost.Step();
@@ -155,6 +156,7 @@ public class SoundTests
         GameObject barrel = Box("Barrel", Vector3.zero);
         var sound = barrel.AddComponent<AudioSource>();
         sound.clip = new AudioClip();
+        sound.playOnAwake = false;
         barrel.AddComponent<ObjectTouchScript>();
         Box("Crate", Vector3.zero, false);
         EngineHost.Frames(3);

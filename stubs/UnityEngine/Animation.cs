@@ -1,5 +1,6 @@
 // Stand-in for Unity's Animator and ParticleSystem: no animation or particles, only the state
-// (parameters, triggers until reset, last state played; playing or not).
+// (parameters, triggers until reset, last state played or reached by a trigger's transition in the
+// controller the scene gives; playing or not).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -19,17 +20,35 @@ namespace UnityEngine
         }
     }
 
+    // The animator controller asset, in its plainest form: the state each trigger leads to.
+    public class RuntimeAnimatorController : Object
+    {
+        public Dictionary<string, string> transitions = new Dictionary<string, string>();
+    }
+
     public class Animator : Behaviour
     {
+        [SerializeField] private RuntimeAnimatorController _runtimeAnimatorController;
         private readonly Dictionary<string, bool> boolsAndTriggers = new Dictionary<string, bool>();
         private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         private string lastStatePlayed;
 
         public float speed { get; set; } = 1f;
 
+        public RuntimeAnimatorController runtimeAnimatorController
+        {
+            get { return _runtimeAnimatorController; }
+            set { _runtimeAnimatorController = value; }
+        }
+
         public void SetTrigger(string name)
         {
             boolsAndTriggers[name] = true;
+            string state = null;
+            if (_runtimeAnimatorController != null && _runtimeAnimatorController.transitions.TryGetValue(name, out state))
+            {
+                lastStatePlayed = state;
+            }
         }
 
         public void ResetTrigger(string name)

@@ -33,6 +33,8 @@ namespace UnityEngine
         [SerializeField] private bool _ignoreListenerVolume;
         [SerializeField] private Audio.AudioMixerGroup _outputAudioMixerGroup;
 
+        // Play on awake: the engine plays the source on the first frame it is alive (a scene's or a copy's).
+        internal bool awakePlayed;
         private bool playing;
         private float playEndTime;
         private float oneShotEndTime;

@@ -168,7 +168,8 @@ namespace UnityEngine
 
         static List<MonoBehaviour> Running()
         {
-            return LiveObjects().SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabledFlag && b.awoken).ToList();
+            return LiveObjects().SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabledFlag && b.awoken)
+                .OrderBy(b => b.GetType().GetCustomAttribute<DefaultExecutionOrder>()?.order ?? 0).ToList();
         }
 
         static void Each(string message)
@@ -196,6 +197,11 @@ namespace UnityEngine
                     b.started = true;
                     Call(b, "Start", null);
                 }
+            foreach (AudioSource a in FindObjects(typeof(AudioSource)).Cast<AudioSource>().Where(a => !a.awakePlayed && a.enabled).ToList())
+            {
+                a.awakePlayed = true;
+                if (a.playOnAwake) a.Play();
+            }
             while (Time.fixedTimeInternal + Time.fixedDeltaTime <= Time.time)
             {
                 Time.fixedTimeInternal += Time.fixedDeltaTime;
@@ -217,6 +223,7 @@ namespace UnityEngine
             }
             Each("LateUpdate");
             Render();
+            guiEvents.Enqueue(new Event { type = EventType.Repaint });
             while (guiEvents.Count > 0)
             {
                 Event.current = guiEvents.Dequeue();

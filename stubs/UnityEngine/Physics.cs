@@ -316,7 +316,7 @@ namespace UnityEngine
             s_Touching = now;
             foreach (KeyValuePair<(Collider, Collider), bool> pair in before)
             {
-                if (!now.TryGetValue(pair.Key, out bool trigger) || trigger != pair.Value)
+                if ((!now.TryGetValue(pair.Key, out bool trigger) || trigger != pair.Value) && Alive(pair.Key.Item1) && Alive(pair.Key.Item2))
                 {
                     Send(pair.Key.Item1, pair.Key.Item2, pair.Value, "Exit");
                 }
@@ -439,7 +439,7 @@ namespace UnityEngine
             return true;
         }
 
-        // Sends the message to both sides that are still there (a vanished collider gets no Exit).
+        // Sends the message to both sides that are still there (a vanished collider makes no Exit: the caller checks).
         private static void Send(Collider a, Collider b, bool trigger, string phase)
         {
             string message = (trigger ? "OnTrigger" : "OnCollision") + phase;
