@@ -82,7 +82,7 @@ public static class Scenes
         if (GameObject.FindWithTag("Music")) return;
         var g = Obj("Music");
         g.tag = "Music";
-        g.AddComponent<AudioSource>();
+        g.AddComponent<AudioSource>().loop = true;
         g.AddComponent<SoundtrackManager>().Set("musicMixer", Res<AudioMixer>("MusicMixer"));
     }
 
@@ -140,7 +140,7 @@ public static class Scenes
         p.camera = camGo.AddComponent<Camera>();
         camGo.AddComponent<PostProcessLayer>();
         camGo.AddComponent<PSXEffects>();
-        camGo.AddComponent<Kino.Tube>();
+        camGo.AddComponent<Kino.Tube>().enabled = false;
         camGo.AddComponent<Kino.Binary>();
         var hud = p.hud = Obj("PlayerHUD", p.root.transform).transform;
         p.shake = camGo.AddComponent<CameraShake>().Set("duration", 0.2f).Set("slowDownAmount", 1f).Set("m_MainCamera", p.camera).Set("zoom_int", Obj("Zoom", hud, active: false));
@@ -174,7 +174,7 @@ public static class Scenes
         pm.speedMultDisp = Obj("SpeedDisplay", hud);
         pm.sliding_ps = Add<ParticleSystem>("SlideSparks", camGo.transform);
         pm.Set("m_mainCam", p.camera).Set("Leg", Obj("Leg", camGo.transform)).Set("doubleLeg", Obj("DoubleLeg", camGo.transform, active: false))
-            .Set("moveCamera", holder).Set("fallSpeed", -5f).Set("maxFallSpeed", -60f);
+            .Set("moveCamera", holder).Set("fallSpeed", -5f).Set("maxFallSpeed", -60f).Set("jumpForce", 3f).Set("slideForce", 30f);
 
         p.health = p.body.AddComponent<PlayerHealth>().Set("hplose", 1).Set("hpmax", 100f).Set("m_MyAudioSource", steps)
             .Set("ExtraHealth", Obj("ExtraLife", hud, active: false)).Set("ExtraHealthIndicator", Obj("ExtraLifeIcon", hud))
@@ -202,6 +202,7 @@ public static class Scenes
             gc.longshotGun = n == "Longshot";
             gc.isSilenced = n == "Silencer";
             gc.KickBox = Obj("KickBox", hold.transform);
+            gc.canReload = true;
             var muzzle = Obj(n + "Muzzle", camGo.transform, new Vector3(0.3f, -0.3f, 0.5f), active: false);
             muzzle.AddComponent<AudioSource>();
             var gun = p.guns[i] = muzzle.AddComponent<RayGun>().Set("shootRate", 0.25f).Set("reloadTime", 1f).Set("magazine", 12).Set("damage", 10)
@@ -216,7 +217,7 @@ public static class Scenes
             gun.RailCharge = Res<AudioClip>("RailCharge");
             holds[i] = hold.transform;
             muzzles[i] = muzzle.transform;
-            icons[i] = Add<Image>(n + "Icon", hud).gameObject;
+            icons[i] = Add<Image>(n + "Icon", hud, false).gameObject;
         }
         p.weapons = Obj("Weapons", hud).AddComponent<WeaponSwitch>().Set("activeGuns", new List<Transform>()).Set("activeMuzzle", new List<Transform>())
             .Set("activeDisplay", new List<GameObject>()).Set("guns", holds).Set("muzles", muzzles).Set("m_animator", Add<Animator>("WeaponAnim", hud))
@@ -268,9 +269,11 @@ public static class Scenes
             s.onValueChanged.AddListener(f);
             return s;
         }
-        Toggle T(string n, UnityAction<bool> f)
+        // Each toggle is built in the state of what it switches.
+        Toggle T(string n, UnityAction<bool> f, bool on = false)
         {
             var t = Add<Toggle>(n, settings);
+            t.isOn = on;
             t.onValueChanged.AddListener(f);
             return t;
         }
@@ -287,10 +290,10 @@ public static class Scenes
             .Set("volumeSlider", S("Volume", -80f, 0f, pm.SetVolume)).Set("musicSlider", S("Music", -80f, 0f, pm.SetMusic))
             .Set("FovSlider", S("FOV", 60f, 130f, pm.SetFOV)).Set("SensSlider", S("Sensitivity", 1f, 300f, pm.SetSens))
             .Set("ShakeSlider", S("Shake", 0f, 0.01f, pm.SetShake)).Set("FPSSlider", S("FPS", 30f, 300f, pm.SetFPS))
-            .Set("fullscreenToggle", T("Fullscreen", pm.SetFullscreen)).Set("pptoggle", T("PostProcessing", pm.ppbutton)).Set("psxtoggle", T("PSX", pm.psxbutton))
+            .Set("fullscreenToggle", T("Fullscreen", pm.SetFullscreen, true)).Set("pptoggle", T("PostProcessing", pm.ppbutton, true)).Set("psxtoggle", T("PSX", pm.psxbutton, true))
             .Set("vsynctoggle", T("Vsync", pm.Vsync)).Set("Ytoggle", T("InvertY", pm.yaxisbutton)).Set("easyMode", T("EasyMode", pm.easyButton))
-            .Set("ScrollToggle", T("Scrolling", pm.EnScroll)).Set("bloodToggle", T("Blood", pm.bloodbutton)).Set("speedTimeToggle", T("SpeedTime", pm.speedTimeButton))
-            .Set("vhstoggle", T("VHS", pm.vhsbutton)).Set("targetToggle", T("Target", pm.targetbutton)).Set("charUIToggle", T("CharacterUI", pm.charbutton))
+            .Set("ScrollToggle", T("Scrolling", pm.EnScroll)).Set("bloodToggle", T("Blood", pm.bloodbutton, true)).Set("speedTimeToggle", T("SpeedTime", pm.speedTimeButton, true))
+            .Set("vhstoggle", T("VHS", pm.vhsbutton)).Set("targetToggle", T("Target", pm.targetbutton)).Set("charUIToggle", T("CharacterUI", pm.charbutton, true))
             .Set("Framelimiter", Add<FPSlimit>("FPSLimit", canvas)).Set("timer", timer).Set("playerMovement", p.movement).Set("cameraShake", p.shake)
             .Set("RebootButton", Add<Image>("Reboot", hud)).Set("playerCharSprite", Obj("CharacterSprite", hud))
             .Set("keybindButtons", Keys.Select(k =>
@@ -371,7 +374,9 @@ public static class Scenes
 
         f.enemy = EngineHost.Prefab("Robot");
         f.enemy.transform.localScale = new Vector3(1, 2.5f, 1);
+        f.enemy.tag = "Enemy";
         f.enemy.AddComponent<BoxCollider>();
+        f.enemy.AddComponent<Rigidbody>().isKinematic = true;
         f.enemy.AddComponent<EnemyController>().Set("speed", 2f).Set("explosion", Res<GameObject>("Explosion"))
             .Set("healCloud", Res<GameObject>("HealCloud")).Set("toxicCloud", Res<GameObject>("ToxicCloud")).hp = 30;
 

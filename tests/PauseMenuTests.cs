@@ -164,18 +164,31 @@ public class PauseMenuTests
         Assert.True(Object.FindObjectOfType<SoundManager>().audioSrc_pool[0].isPlaying);
     }
 
-    // Floor 1 as its scene holds it (Scenes), past the run's first perk screen.
+    static Scenes.FloorScene floor;
+
+    // Floor 1 as its scene holds it (Scenes), past the run's first perk screen; each later load builds its floor too.
     static Scenes.FloorScene FloorOne()
     {
         EngineHost.Reset();
         PlayerHealth.Restart();
         PlayerHealth.rushMode = false;
         Timer.infFirst = true;
-        Scenes.FloorScene f = null;
-        SceneManager.sceneLoaded += (scene, mode) => f = Scenes.Floor();
+        SceneManager.sceneLoaded += (scene, mode) => floor = Scenes.Floor();
         EngineHost.LoadScene(3);
         EngineHost.Step();
-        return f;
+        return floor;
+    }
+
+    [Fact]
+    public void EffectsSavedOffStayOffOnTheNextFloor()
+    {
+        FloorOne();
+        foreach (string toggle in new[] { "pptoggle", "psxtoggle", "charUIToggle" }) floor.ui.pause.Get<Toggle>(toggle).isOn = false;
+        EngineHost.LoadScene(4);
+        EngineHost.Step();
+        var cam = floor.player.camera;
+        Assert.False(GameObject.FindWithTag("CC") || cam.GetComponent<PostProcessLayer>().enabled || cam.GetComponent<PSXEffects>().enabled || cam.GetComponent<Tube>().enabled);
+        Assert.False(floor.ui.pause.Get<GameObject>("playerCharSprite").activeSelf || floor.ui.pause.Get<GameObject>("speedTimeDisplay").activeSelf);
     }
 
     [Fact]
