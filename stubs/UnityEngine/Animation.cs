@@ -44,8 +44,7 @@ namespace UnityEngine
         public void SetTrigger(string name)
         {
             boolsAndTriggers[name] = true;
-            string state = null;
-            if (_runtimeAnimatorController != null && _runtimeAnimatorController.transitions.TryGetValue(name, out state))
+            if (_runtimeAnimatorController != null && _runtimeAnimatorController.transitions.TryGetValue(name, out string state))
             {
                 lastStatePlayed = state;
             }

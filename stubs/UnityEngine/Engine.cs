@@ -23,6 +23,7 @@ namespace UnityEngine
         internal static readonly HashSet<Renderer> seenRenderers = new HashSet<Renderer>();
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         static readonly Dictionary<Type, FieldInfo[]> fields = new Dictionary<Type, FieldInfo[]>();
+        static readonly Dictionary<Type, int> orders = new Dictionary<Type, int>();
         const BindingFlags Instance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
         internal static void ResetState()
@@ -169,7 +170,13 @@ namespace UnityEngine
         static List<MonoBehaviour> Running()
         {
             return LiveObjects().SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabledFlag && b.awoken)
-                .OrderBy(b => b.GetType().GetCustomAttribute<DefaultExecutionOrder>()?.order ?? 0).ToList();
+                .OrderBy(b => Order(b.GetType())).ToList();
+        }
+
+        static int Order(Type type)
+        {
+            if (!orders.TryGetValue(type, out int order)) orders[type] = order = type.GetCustomAttribute<DefaultExecutionOrder>()?.order ?? 0;
+            return order;
         }
 
         static void Each(string message)
