@@ -16,6 +16,7 @@ public class JoystickToMouse : MonoBehaviour
     {
         thisTransform = transform; // Присваеваем значение переменной для оптимизации
         transform.position = originalPosition;
+        startPos = originalPosition;
     }
 
     void Update()
@@ -45,8 +46,6 @@ public class JoystickToMouse : MonoBehaviour
         vel.x = Input.GetAxisRaw("Horizontal") * 0.1f;
         vel.y = Input.GetAxisRaw("Vertical") * 0.1f;
 
-        // startPos begins at zero, so the first Update places the cursor relative to the origin
-        // rather than originalPosition.
         thisTransform.position = startPos + vel * sensitivity; // Конечная позиция курсоpa
 
         transform.position = new Vector3(

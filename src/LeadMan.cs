@@ -58,7 +58,7 @@ public class LeadMan : MonoBehaviour
     {
         Debug.Log(string.Format("Steam Leaderboard Find: Did it fail? {0}, Found: {1}, leaderboardID: {2}", failure, pCallback.m_bLeaderboardFound, pCallback.m_hSteamLeaderboard.m_SteamLeaderboard));
         s_currentLeaderboard = pCallback.m_hSteamLeaderboard;
-        s_initialized = true;
+        s_initialized = !failure && pCallback.m_bLeaderboardFound != 0;
     }
 
     private void OnLeaderboardUploadResult(LeaderboardScoreUploaded_t pCallback, bool failure)

@@ -30,7 +30,7 @@ public class MouseMove : MonoBehaviour
     {
         float i_g_x = -CameraObject.transform.localRotation.x * 3;
         float i_g_y = -CameraObject.transform.localRotation.y * 3;
-        GetComponent<RectTransform>().position = new Vector2(Mathf.Clamp(GetComponent<RectTransform>().position.x + i_g_x, Start_pos.x - 4 * xs, Start_pos.x + 4 * xs), Mathf.Clamp(GetComponent<RectTransform>().position.y + i_g_y, Start_pos.y - 4, Start_pos.y + 4));
+        GetComponent<RectTransform>().position = new Vector2(Mathf.Clamp(GetComponent<RectTransform>().position.x + i_g_x, Start_pos.x - 4 * xs, Start_pos.x + 4 * xs), Mathf.Clamp(GetComponent<RectTransform>().position.y + i_g_y, Start_pos.y - 4 * ys, Start_pos.y + 4 * ys));
 
     }
 }

@@ -443,6 +443,8 @@ public class NextRoom : MonoBehaviour
 
     void pickedPerks()
     {
+        BuffsToDisable.Clear();
+        DebuffsToDisable.Clear();
         for (int a = 0; a < numspicked.Length; a++)
         {
             if (a > 148)
@@ -1610,13 +1612,14 @@ public class NextRoom : MonoBehaviour
             case 48:
                 disableBuff = set;
                 int j = Random.Range(0, DebuffsToDisable.Count);
-                ClickBuff(DebuffsToDisable[j]);
+                if (set)
+                    ClickBuff(DebuffsToDisable[j]);
                 break;
             case 49:
                 bulletExplode = set;
                 break;
             case 50:
-                shootRateMult = 1.25f;
+                shootRateMult = set ? 1.25f : 1f;
                 break;
             case 51:
                 noBuffDamage = set;
@@ -1631,7 +1634,7 @@ public class NextRoom : MonoBehaviour
                 EnemyController.healEnemy = set;
                 break;
             case 55:
-                shootRateMult = 1.5f;
+                shootRateMult = set ? 1.5f : 1.25f;
                 break;
             case 56:
                 PlayerMovement.speedTimeBuff = set;
@@ -1741,7 +1744,8 @@ public class NextRoom : MonoBehaviour
             case 176:
                 disableDebuff = set;
                 int i = Random.Range(0, BuffsToDisable.Count);
-                ClickBuff(BuffsToDisable[i]);
+                if (set)
+                    ClickBuff(BuffsToDisable[i]);
                 break;
             case 177:
                 PlayerMovement.moveSpeedDebuff = set;

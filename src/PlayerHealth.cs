@@ -92,9 +92,9 @@ public class PlayerHealth : MonoBehaviour
         int level = SceneManager.GetActiveScene().buildIndex - 2; // Scene 2 are a main Menu level 1 are a tutorial
 
 
-        if(level!=11||level!=0) // Nor tutorial and nor last level
+        if(level!=11&&level!=0) // Nor tutorial and nor last level
         {
-            int count = level/500; // Less Drain on levels
+            float count = level/500f; // Less Drain on levels
             healthDrain -= count;
         }
     }

@@ -841,7 +841,7 @@ public class PlayerMovement : MonoBehaviour
             gravityMultipler = 1;
         }
         
-        if (rb.velocity.y < maxFallSpeed) rb.velocity = new Vector2(rb.velocity.x, maxFallSpeed);
+        if (rb.velocity.y < maxFallSpeed) rb.velocity = new Vector3(rb.velocity.x, maxFallSpeed, rb.velocity.z);
     }
     
     private void Jump()

@@ -241,10 +241,10 @@ public class Timer : MonoBehaviour
         }
         if (PlayerHealth.Health > 0)
         {
-            time.fillAmount =1- ((t_current%60) / rerollTime);
+            time.fillAmount =1- (t_current / rerollTime);
         }
         
-        if (t_current % 60> rerollTime && once==false)
+        if (t_current > rerollTime && once==false)
         {
             once = true;
             time.sprite = t_1;

@@ -33,12 +33,12 @@ public class artSwitch : MonoBehaviour
             // Picks from 0 to arts.Length inclusive. arts.Length is folded into 0 below.
             currentIndex = Random.Range(0, arts.Length + 1);
         }
-        prevIndex = currentIndex;
 
         if (currentIndex >= arts.Length)
         {
             currentIndex = 0;
         }
+        prevIndex = currentIndex;
 
         isRunning = false;
     }

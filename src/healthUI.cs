@@ -22,6 +22,7 @@ public class HealthUI : MonoBehaviour
         // Displayed health is Health / 5 with integer division (499 shows 99). Ratios are measured
         // against the health at Start.
         maxVal = PlayerHealth.Health / 5;
+        prevHealth = PlayerHealth.Health;
     }
 
     // Update is called once per frame

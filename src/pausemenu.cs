@@ -97,6 +97,7 @@ public class pausemenu : MonoBehaviour
 
 
     float rebootState = 0;
+    bool rebooting;
     [SerializeField] private Image RebootButton;
 
     [SerializeField] private Kino.Binary binary_pause;
@@ -217,7 +218,7 @@ public class pausemenu : MonoBehaviour
 
         }
         
-        audioMixer.SetFloat("volume", PlayerPrefs.GetFloat("VolumePreference"));
+        audioMixer.SetFloat("volume", PlayerPrefs.GetFloat("VolumePreference", -10));
         if (PlayerPrefs.HasKey("VolumePreference"))
         {
             // SetValueWithoutNotify keeps the slider's change listeners from running while
@@ -459,8 +460,9 @@ public class pausemenu : MonoBehaviour
             rebootState = 0;
         }
 
-        if (rebootState >= 1)
+        if (rebootState >= 1 && !rebooting)
         {
+            rebooting = true;
             Restart();
         }
     }

@@ -36,7 +36,7 @@ public class speedRunDisplay : MonoBehaviour
         floorTimes[y] = time;
         // Only the first floor's time can unlock the achievement, and only while Timer.defFirst is
         // set and Steam is initialised.
-        if( y == 0 && floorTimes[0] % 60 <= 15 && Timer.defFirst){
+        if( y == 0 && floorTimes[0] <= 15 && Timer.defFirst){
             Debug.Log("Less15");
             if(SteamManager.Initialized){
                 SteamUserStats.SetAchievement("FLOOR1_1_0");

@@ -240,9 +240,9 @@ public class PauseMenuTests
         Esc();
         EngineHost.Hold(KeyCode.T);
         for (int i = 0; i < 150 && !PlayerPrefs.HasKey("RebootCount"); i++) EngineHost.Step();
-        EngineHost.Release(KeyCode.T);
         Assert.Equal(7, Active);
         EngineHost.Seconds(1.1f);
+        EngineHost.Release(KeyCode.T);
         Assert.Equal(3, Active);
         Assert.Equal(1, PlayerPrefs.GetInt("RebootCount"));
         SteamUserStats.GetAchievement("REBOOT_1_0", out bool got);

@@ -185,13 +185,14 @@ public class PerkScreenAndTimerTests
     public void RerollWindowAndNoRerollDebuffHideTheSkipButtons()
     {
         EngineHost.Reset();
-        NextRoom nr = Cards(Floor(4));
+        NextRoom nr = Cards(Floor(3));
         EngineHost.Step();
         Timer.timeractive = true;
-        EngineHost.Seconds(46, 0.5f);
+        EngineHost.Seconds(70, 0.5f);
         Open(nr);
         Assert.False(Reroll(nr).activeSelf);
         Assert.True(Skip(nr).activeSelf);
+        Assert.False(Got("FLOOR1_1_0"));
 
         nr = Cards(Floor(4));
         NextRoom.rerollDebuff = true;
@@ -238,6 +239,27 @@ public class PerkScreenAndTimerTests
         EngineHost.Seconds(1.1f);
         Assert.False(nr);
         Assert.Equal(13, SceneManager.GetActiveScene().buildIndex);
+    }
+
+    [Fact]
+    public void DisablingAPickedPerkUndoesThatPerkAlone()
+    {
+        EngineHost.Reset();
+        NextRoom nr = Cards(Floor(13));
+        foreach (int p in new[] { 48, 50, 55, 176, 151, 152 }) NextRoom.numspicked[p - 1] = true;
+        NextRoom.shootRateMult = 1.5f;
+        Open(nr);
+        foreach (int p in new[] { 55, 48, 176 })
+        {
+            NextRoom.disableBuff = true;
+            nr.ClickBuff(p);
+        }
+        Assert.Equal(1.25f, NextRoom.shootRateMult);
+        NextRoom.disableBuff = true;
+        nr.ClickBuff(50);
+        Assert.Equal(1f, NextRoom.shootRateMult);
+        Assert.True(NextRoom.numspicked[150] && NextRoom.numspicked[151]);
+        Assert.False(NextRoom.numspicked[47] || NextRoom.numspicked[175]);
     }
 
     [Fact]
@@ -303,6 +325,16 @@ public class PerkScreenAndTimerTests
 
         Assert.True(Timer.timebuff);
         EngineHost.Seconds(44, 0.5f);
+        Assert.False(Timer.timebuff);
+
+        t = Floor(4);
+        Timer.rerollMoreTime = true;
+        EngineHost.Step();
+        Timer.timeractive = true;
+        EngineHost.Seconds(75, 0.5f);
+        Assert.True(Timer.timebuff);
+        Assert.Equal(1 - 75 / 90f, t.Get<Image>("time").fillAmount, 2);
+        EngineHost.Seconds(16, 0.5f);
         Assert.False(Timer.timebuff);
     }
 

@@ -395,6 +395,17 @@ public class PlayerTests
         Assert.True(rb.transform.position.z > 12);
     }
 
+    [Fact]
+    public void FallingAtTopSpeedKeepsTheForwardRun()
+    {
+        Player();
+        rb.transform.position = new Vector3(0, 300, 0);
+        EngineHost.Hold(KeyCode.W);
+        EngineHost.Seconds(2);
+        Assert.Equal(-50, rb.velocity.y, 1);
+        Assert.True(rb.velocity.z > 5);
+    }
+
     static PlayerHealth Health()
     {
         var pm = Player();
@@ -520,6 +531,7 @@ public class PlayerTests
     {
         Health();
         EngineHost.Step();
+        Assert.False(hud.m_animPlayer.GetBool("Kill"));
         var text = hud.GetComponent<TextMeshProUGUI>();
         foreach (var (hp, colour, arms) in new[] { (300, Color.green, 0.5f), (299, Color.yellow, 0.5f), (149, Color.red, 1f) })
         {
