@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -15,7 +16,7 @@ public class ForceField : MonoBehaviour
     [SerializeField] private int EnemyDamage = 0;
 
     private bool canTakeDamage = false;
-    private bool enemyTakeDamage = false;
+    private Dictionary<Collider, Coroutine> enemyLoops = new Dictionary<Collider, Coroutine>();
 
     /// <summary>
     /// true if the field damages enemies instead of the player
@@ -41,7 +42,7 @@ public class ForceField : MonoBehaviour
     //здесь нанесение урона по игроку
     public void OnTriggerEnter(Collider collision)
     {
-        // Each entry starts its own loop, which ends on the first tick after exit clears the flag.
+        // Each entry starts its own loop, which that collider's exit stops.
         if (!playerField && collision.GetComponent<Collider>().CompareTag("Player"))
         {
             canTakeDamage = true;
@@ -49,8 +50,7 @@ public class ForceField : MonoBehaviour
         }
         if (playerField && collision.GetComponent<Collider>().CompareTag("Enemy"))
         {
-            enemyTakeDamage = true;
-            StartCoroutine(TakeWorldDamageEnem(collision.transform));
+            enemyLoops[collision] = StartCoroutine(TakeWorldDamageEnem(collision.transform));
         }
     }
 
@@ -59,21 +59,20 @@ public class ForceField : MonoBehaviour
         if (!playerField && collision.GetComponent<Collider>().CompareTag("Player"))
         {
             canTakeDamage = false;
+            StopAllCoroutines();
         }
         if (playerField && collision.GetComponent<Collider>().CompareTag("Enemy"))
         {
-            enemyTakeDamage = false;
+            StopCoroutine(enemyLoops[collision]);
         }
     }
 
     public IEnumerator TakeWorldDamageEnem(Transform enem)
     {
-        // enemyTakeDamage is one flag for the whole field, so any enemy leaving clears it for
-        // every running loop.
-        while (enemyTakeDamage)
+        // Each enemy's loop runs until that enemy's exit stops it or the enemy is gone.
+        while (enem != null)
         {
-            // Damage is skipped once the enemy is gone or at 0 hp, but the loop keeps ticking
-            // until exit.
+            // Damage is skipped once the enemy is at 0 hp, but the loop keeps ticking until exit.
             if (enem != null && enem.gameObject.GetComponent<EnemyController>().hp > 0)
             {
                 enem.gameObject.GetComponent<EnemyController>().TakeDamage(EnemyDamage, false);

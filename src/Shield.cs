@@ -40,11 +40,13 @@ public class Shield : MonoBehaviour
             if (ShieldHP == 20)
             {
                 spriteRenderer.sprite = ShieldDamage[1];
+                StopAllCoroutines();
                 StartCoroutine(HealShield(false));
             }
             if (ShieldHP == 10)
             {
                 spriteRenderer.sprite = ShieldDamage[2];
+                StopAllCoroutines();
                 StartCoroutine(HealShield(true));
             }
             if (ShieldHP <= 0)

@@ -32,6 +32,9 @@ public class PerkObjectTests
         EngineHost.Seconds(1.5f);
         Assert.Equal(30, Shield.ShieldHP);
         Assert.Same(sprites[0], look.sprite);
+        Shield.ShieldHP = 10;
+        EngineHost.Seconds(2.5f);
+        Assert.Equal(30, Shield.ShieldHP);
         player.transform.position = new Vector3(0, 0, 5);
         EngineHost.Seconds(5);
         Assert.True(shield == null);
@@ -80,5 +83,32 @@ public class PerkObjectTests
         enemy.transform.position = new Vector3(0, 1, 10);
         EngineHost.Seconds(2);
         Assert.Equal(8, enemy.hp);
+        player.transform.position = new Vector3(0, 0, -10);
+        EngineHost.Frames(3);
+        player.transform.position = Vector3.zero;
+        int health = PlayerHealth.Health;
+        EngineHost.Seconds(2.5f);
+        Assert.Equal(health + 30, PlayerHealth.Health);
+    }
+
+    [Fact]
+    public void TheAuraHurtsEachEnemyOnlyWhileItIsInside()
+    {
+        Combat.Scene();
+        ForceField.FieldBuff = true;
+        Field(3, 0, 4, playerField: true);
+        var stays = Combat.Enemy(40, 3);
+        var leaves = Combat.Enemy(40, 3);
+        EngineHost.Seconds(0.5f);
+        leaves.transform.position = new Vector3(0, 1, 20);
+        EngineHost.Seconds(2);
+        Assert.Equal(28, stays.hp);
+        Assert.Equal(36, leaves.hp);
+        leaves.transform.position = new Vector3(0, 1, 3);
+        EngineHost.Frames(3);
+        leaves.transform.position = new Vector3(0, 1, 20);
+        Combat.Enemy(40, 3);
+        EngineHost.Seconds(2);
+        Assert.Equal(32, leaves.hp);
     }
 }
