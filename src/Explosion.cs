@@ -112,7 +112,7 @@ public class Explosion : MonoBehaviour
             Rigidbody r = h.GetComponent<Rigidbody>();
             if (r != null)
             {
-                r.AddExplosionForce(rad, transform.position, power);
+                r.AddExplosionForce(power, transform.position, rad);
             }
         }
 

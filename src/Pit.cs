@@ -15,7 +15,7 @@ public class Pit : MonoBehaviour
 
     private void takeDamage(Collider collision)
     {
-        // Exiting clears the flag, which ends the per-second damage loop.
+        // Exiting clears the flag and stops the per-second damage loop.
         if (collision.tag == "Player")
         {
             canTakeDamage = true;
@@ -39,7 +39,7 @@ public class Pit : MonoBehaviour
         if (collision.tag == "Player")
         {
             canTakeDamage = false;
-            
+            StopAllCoroutines();
         }
     }
 

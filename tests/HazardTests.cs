@@ -125,6 +125,22 @@ public class HazardTests
     }
 
     [Fact]
+    public void ABlastPushesLooseBodiesAway()
+    {
+        Arrange(new Vector3(0, 0, 50));
+        var crate = new GameObject("Crate");
+        crate.transform.position = new Vector3(2, 0, 0);
+        crate.AddComponent<BoxCollider>();
+        var body = crate.AddComponent<Rigidbody>();
+        body.useGravity = false;
+        GameObject blast = BlastPrefab(false);
+        blast.GetComponent<Explosion>().Set("power", 300f);
+        Object.Instantiate(blast, Vector3.zero, Quaternion.identity);
+        EngineHost.Seconds(0.5f);
+        Assert.True(body.velocity.x > 5);
+    }
+
+    [Fact]
     public void DispenserLaunchesBallsThatHitThePlayer()
     {
         AudioSource sfx = Arrange(new Vector3(0, 0, 1.5f), new Vector3(6, 6, 2));
@@ -196,6 +212,11 @@ public class HazardTests
         player.position = Vector3.zero;
         EngineHost.Frames(2);
         Assert.Equal(40, Shield.ShieldHP);
+        player.position = new Vector3(0, 10, 0);
+        EngineHost.Frames(2);
+        player.position = Vector3.zero;
+        EngineHost.Seconds(1.5f);
+        Assert.Equal(20, Shield.ShieldHP);
         Assert.Equal(70, PlayerHealth.Health);
         Shield.ShieldActive = false;
 
