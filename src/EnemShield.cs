@@ -8,7 +8,7 @@ public class EnemShield : MonoBehaviour
     [SerializeField] private GameObject collisionExplosion;
     [SerializeField] private GameObject explosionPoint;
     [SerializeField] private GameObject enemyShield;
-    private bool oneshot;
+    private bool oneshot = true;
 
     void Start()
     {

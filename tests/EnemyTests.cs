@@ -103,7 +103,7 @@ public class EnemyTests
         AudioSource sfx = Arrange(new Vector3(50, 0, 0));
         EnemyController enemy = Enemy(Vector3.zero, 3);
         GameObject shield = Child(enemy.gameObject, "Shield");
-        shield.AddComponent<EnemShield>().Set("hp", 4).Set("enemyShield", shield);
+        shield.AddComponent<EnemShield>().Set("hp", 4).Set("enemyShield", shield).Set("collisionExplosion", EngineHost.Prefab("Pop")).Set("explosionPoint", shield);
         EnemiesCount.encount = 1;
         EngineHost.Step();
         enemy.TakeDamage(2.5f);
@@ -114,6 +114,7 @@ public class EnemyTests
         enemy.TakeDamage(1);
         EngineHost.Frames(2);
         Assert.True(shield == null);
+        Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "Pop(Clone)");
         enemy.TakeDamage(6);
         EngineHost.Step();
         Assert.True(enemy == null);
