@@ -101,6 +101,7 @@ public class CameraShake : MonoBehaviour
             fovadjust -= 3;
             if (fovadjust < 0)
             {
+                m_MainCamera.fieldOfView += fovadjust;
                 fovadjust = 0;
             }
         }

@@ -221,7 +221,7 @@ public class RayGun : MonoBehaviour
         {
             hitCount++;
         }
-        damageDeal = damage + hitCount;
+        damageDeal = (RandomDamage ? damageDeal : damage) + hitCount;
         if (damageBuff && WeaponSwitch.Shotgun == false)
         {
             damageDeal += 1;
@@ -661,7 +661,10 @@ public class RayGun : MonoBehaviour
     private void MagazineCheck()
     {
         magazine = magazineRef;
-        bulletsPerTap = bulletsPerTapRef;
+        if (!prevShot)
+        {
+            bulletsPerTap = bulletsPerTapRef;
+        }
         int mult = 1;
         int div = 1;
         if (lessBulletDebuff)
@@ -676,7 +679,7 @@ public class RayGun : MonoBehaviour
         {
             magazine = (magazine * mult) / div;
         }
-        else if (WeaponSwitch.Shotgun == true)
+        else if (WeaponSwitch.Shotgun == true && !prevShot)
         {
             bulletsPerTap = bulletsPerTap + mult - div;
         }

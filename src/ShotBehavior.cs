@@ -65,13 +65,10 @@ public class ShotBehavior : MonoBehaviour
                     rb.AddExplosionForce(300, explosion_point, 2f);
                 }
             }
-
-            if (destroy) {
-                Destroy(gameObject, 0.2f);
-            }
             Destroy(prefab, 1);
         }
         if(destroy) {
+            Destroy(gameObject, 0.2f);
             movementTween.Stop();
         }
     }

@@ -94,6 +94,8 @@ public class ShootingTests
         Assert.Equal(new Vector3(0, 1, 9.5f), tracer.m_target);
         EngineHost.Seconds(0.05f);
         Assert.Equal(tracer.m_target, tracer.transform.position);
+        EngineHost.Seconds(0.3f);
+        Assert.True(tracer == null);
     }
 
     [Fact]
@@ -178,6 +180,27 @@ public class ShootingTests
     }
 
     [Fact]
+    public void TheRandomDamageDebuffRollsTheHit()
+    {
+        Combat.Scene();
+        var enemy = Combat.Enemy(1000);
+        Pistol(damage: 50);
+        RayGun.RandomDamage = true;
+        Assert.InRange(Shot(enemy), 1, 4);
+    }
+
+    [Fact]
+    public void TheDamagePerkAddsShotgunPelletsAfterAHit()
+    {
+        Combat.Scene();
+        var enemy = Combat.Enemy(1000);
+        Pistol().Item1.Set("bulletsPerTap", 3);
+        WeaponSwitch.Shotgun = RayGun.damageBuff = true;
+        Assert.Equal(3, Shot(enemy));
+        Assert.Equal(7, Shot(enemy));
+    }
+
+    [Fact]
     public void TheBiggerMagazinePerkDoublesTheShotsBeforeAReload()
     {
         Combat.Scene();
@@ -253,6 +276,11 @@ public class ShootingTests
         EngineHost.Seconds(0.2f);
         Assert.Equal(100, cam.fieldOfView);
         Assert.False(zoom.activeSelf);
+        EngineHost.Hold(KeyCode.Mouse1);
+        EngineHost.Frames(2);
+        EngineHost.Release(KeyCode.Mouse1);
+        EngineHost.Seconds(0.2f);
+        Assert.Equal(100, cam.fieldOfView);
         EngineHost.Press(KeyCode.Mouse0);
         EngineHost.Step();
         Assert.NotEqual(Vector3.up, cam.transform.position);
