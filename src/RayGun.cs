@@ -566,7 +566,7 @@ public class RayGun : MonoBehaviour
                 int rand = Random.Range(0, 10);
                 if (NextRoom.bulletExplode && rand == 9 && washot)
                 {
-                    Instantiate(expl, hit.transform.position, hit.transform.rotation);
+                    Instantiate(expl, hit.point, hit.transform.rotation);
                 }
                 GameObject J = Instantiate(m_shotPrefab, prevpoint, transform.rotation);
                 J.GetComponent<ShotBehavior>().SetTarget(hit.point);

@@ -274,6 +274,7 @@ public class WeaponSwitch : MonoBehaviour
 
                 if (!noSwitchCooldown)            //если нет куллдауна меняется оружие с куллдауном
                 {
+                    StopCoroutine("WeaponCooldown");
                     StartCoroutine("WeaponCooldown");
                 }
                 else if (switchBoostSpeed && noSwitchCooldown)      //если куллдаун выключен, но щи включен буст на 0,5 сек 
