@@ -87,7 +87,7 @@ public class KickTrigger : MonoBehaviour
             {
                 SlowMo.SlowMotion = true; // Slow down the time
                 
-                destro.hplose(refDamage*2); // Damage them by kick
+                destro.hplose(damageDeal*2); // Damage them by kick
                 
                 if(HitKick != null)
                 {

@@ -20,5 +20,10 @@ public class LaserPoint : MonoBehaviour
             Laser.SetPosition(0, transform.position);
             Laser.SetPosition(1, hit.point);
         }
+        else
+        {
+            Laser.SetPosition(0, transform.position);
+            Laser.SetPosition(1, transform.position + forward * 100);
+        }
     }
 }
