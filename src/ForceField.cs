@@ -73,7 +73,7 @@ public class ForceField : MonoBehaviour
         while (enem != null)
         {
             // Damage is skipped once the enemy is at 0 hp, but the loop keeps ticking until exit.
-            if (enem != null && enem.gameObject.GetComponent<EnemyController>().hp > 0)
+            if (enem.gameObject.GetComponent<EnemyController>().hp > 0)
             {
                 enem.gameObject.GetComponent<EnemyController>().TakeDamage(EnemyDamage, false);
             }
