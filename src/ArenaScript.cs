@@ -47,19 +47,19 @@ public class ArenaScript : MonoBehaviour
         // maxEnCount, e.g. 37.8 → 37 extra enemies.
         int clamped = Mathf.Clamp(Timer.infRoom, 0, 20);
         Debug.Log(spawnCurve.Evaluate(clamped));
-        int val = (int)(spawnCurve.Evaluate(clamped));
-        Debug.Log(val);
-        if(val > maxEnCount)
+        int extraEnemies = (int)(spawnCurve.Evaluate(clamped));
+        Debug.Log(extraEnemies);
+        if(extraEnemies > maxEnCount)
         {
-            val = maxEnCount;
+            extraEnemies = maxEnCount;
         }
-        MaxEnemies = MaxEnemies + val;
+        MaxEnemies = MaxEnemies + extraEnemies;
 
         arena.material = newmaterials[Random.Range(0, newmaterials.Length)];
 
-        int clamp = Random.Range(0, arenaType.Length);
-        Debug.Log(clamp);
-        arenaType[clamp].SetActive(true);
+        int arenaIndex = Random.Range(0, arenaType.Length);
+        Debug.Log(arenaIndex);
+        arenaType[arenaIndex].SetActive(true);
 
         StartCoroutine(StartArena());
     }

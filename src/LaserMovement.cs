@@ -8,8 +8,6 @@ public class LaserMovement : MonoBehaviour
     {
         anim = GetComponent<Animator>();
         // A random speed between 0.8 and 1.2 keeps lasers in one scene out of step.
-        float a = Random.Range(0.8f, 1.2f);
-
-        anim.speed = a;
+        anim.speed = Random.Range(0.8f, 1.2f);
     }
 }

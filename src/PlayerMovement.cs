@@ -864,12 +864,12 @@ public class PlayerMovement : MonoBehaviour
             rb.velocity = new Vector3(rb.velocity.x, jumpForce * 5.5f * playerSpeedCoef * stumpMult, rb.velocity.z);
             rb.AddForce(orientation.transform.forward * jumpForce * playerSpeedCoef * stumpMult);
 
-            Vector3 yes = rb.velocity;
+            Vector3 vel = rb.velocity;
             if (rb.velocity.y < 0.5f)
             {
-                rb.velocity = new Vector3(yes.x / 2, 0, yes.z / 2);
+                rb.velocity = new Vector3(vel.x / 2, 0, vel.z / 2);
             }
-            else if (rb.velocity.y > 0) rb.velocity = new Vector3(yes.x, yes.y, yes.z);
+            else if (rb.velocity.y > 0) rb.velocity = new Vector3(vel.x, vel.y, vel.z);
             rb.velocity.Normalize();
             
             Invoke(nameof(ResetJump), jumpCooldown);

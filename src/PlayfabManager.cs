@@ -175,17 +175,17 @@ public class PlayfabManager : MonoBehaviour
             else
                 texts[1].text = item.DisplayName;
 
-            float value = (int)(item.StatValue);
-            string sound, minutes, hours;
+            float value = item.StatValue;
+            string hundredths, seconds, minutes;
             if (value % 100f < 10)
             {
-                sound = ((-value % 100f).ToString("00"));
+                hundredths = ((-value % 100f).ToString("00"));
             }
             else
-                sound = ((-value % 100f).ToString());
-            minutes = ((-(int)(value / 100f) % 60).ToString());
-            hours = ((-(int)(value / 100f) / 60).ToString());
-            texts[2].text = hours + ":" + minutes + "." + sound;
+                hundredths = ((-value % 100f).ToString());
+            seconds = ((-(int)(value / 100f) % 60).ToString());
+            minutes = ((-(int)(value / 100f) / 60).ToString());
+            texts[2].text = minutes + ":" + seconds + "." + hundredths;
             if (item.PlayFabId == loggedInPlayfabId)
             {
                 texts[0].color = Color.red;
@@ -211,17 +211,17 @@ public class PlayfabManager : MonoBehaviour
             else
                 texts[1].text = item.DisplayName;
 
-            float value = (int)(item.StatValue);
-            string sound, minutes, hours;
+            float value = item.StatValue;
+            string hundredths, seconds, minutes;
             if (value % 100f < 10)
             {
-                sound = ((-value % 100f).ToString("00"));
+                hundredths = ((-value % 100f).ToString("00"));
             }
             else
-                sound = ((-value % 100f).ToString());
-            minutes = ((-(int)(value / 100f) % 60).ToString());
-            hours = ((-(int)(value / 100f) / 60).ToString());
-            texts[2].text = hours + ":" + minutes + "." + sound;
+                hundredths = ((-value % 100f).ToString());
+            seconds = ((-(int)(value / 100f) % 60).ToString());
+            minutes = ((-(int)(value / 100f) / 60).ToString());
+            texts[2].text = minutes + ":" + seconds + "." + hundredths;
             if (item.PlayFabId == loggedInPlayfabId)
             {
                 texts[0].color = Color.red;

@@ -19,7 +19,7 @@ public class ScrollingBackground : MonoBehaviour
     {
         // Scrolls only when the saved EnScroll value is 1. A missing key reads as 0, so nothing
         // scrolls.
-        if (((PlayerPrefs.GetInt("EnScroll")) == (1)) == true)
+        if (PlayerPrefs.GetInt("EnScroll") == 1)
         {
             // The offset grows without limit. For example, direction (1,0) at speed 1 adds 1 per
             // second on x.

@@ -257,10 +257,8 @@ public class Timer : MonoBehaviour
             _timer = Time.unscaledTime + _hudRefreshRate;
         }
         int minute = (int)t / 60;
-        string stm = minute.ToString("00");
-        string sts = (t % 60).ToString("00.00");
-        m = stm;
-        s = sts;
+        m = minute.ToString("00");
+        s = (t % 60).ToString("00.00");
         if (m_go_screen == false && this.Tutorial==false)
         {
             DisplayCount();
@@ -340,23 +338,23 @@ public class Timer : MonoBehaviour
                     if (oneShot == false)
                     {
                         timerText.text = "CLEARED FLOORS:" + (y).ToString();
-                        float responseTIME = finaltime;
-                        string text;
+                        float floatTime = finaltime;
+                        string ms100;
 
-                        if ((responseTIME % 100) < 10)
+                        if ((floatTime % 100) < 10)
                         {
-                            text = (responseTIME % 100).ToString("00");
+                            ms100 = (floatTime % 100).ToString("00");
                         }
                         else
                         {
-                            text = (responseTIME % 100).ToString();
+                            ms100 = (floatTime % 100).ToString();
                         }
 
-                        string s = ((int)(responseTIME / 100) % 60).ToString("00");
+                        string s = ((int)(floatTime / 100) % 60).ToString("00");
 
-                        string m = ((int)(responseTIME / 100) / 60).ToString("00");
+                        string m = ((int)(floatTime / 100) / 60).ToString("00");
 
-                        string finalString = "YOUR TIME\n" + m + ":" + s + "." + text;
+                        string finalString = "YOUR TIME\n" + m + ":" + s + "." + ms100;
                         finalTimeDisplay.text = finalString;
                         oneShot = true;
                     }

@@ -55,8 +55,7 @@ public class Typewriter : MonoBehaviour
             currentText = secondaryText.Substring(0, i);
             if(currentText.Length > 0)
             {
-                int temp = currentText.Length - 1;
-                currentText = currentText.Insert(temp, "<color=yellow><size=125%>") + "</size></color>";
+                currentText = currentText.Insert(currentText.Length - 1, "<color=yellow><size=125%>") + "</size></color>";
             }
             TMpro2.text = currentText;
             yield return new WaitForSeconds(delay);

@@ -212,9 +212,7 @@ public class pausemenu : MonoBehaviour
             easyMode.isOn = EasyMode == 1;
 
 
-            bool easy = false;
-            easy = (EasyMode == 1 ? true : false);
-            PlayerHealth.easyMode = easy;
+            PlayerHealth.easyMode = EasyMode == 1;
 
         }
         

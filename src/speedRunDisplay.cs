@@ -28,7 +28,7 @@ public class speedRunDisplay : MonoBehaviour
         TextMeshProUGUI[] TextComponents = newGo.GetComponentsInChildren<TextMeshProUGUI>();
         string minutes = ((int)time / 60).ToString("00");
         // Example: 125.5 seconds shows as "02:05.50".
-        string seconds = ((float)(time % 60)).ToString("00.00");
+        string seconds = (time % 60).ToString("00.00");
         TextComponents[0].text = "F" + room.ToString() + " " + minutes + ":" + seconds;
     }
 
