@@ -8,8 +8,6 @@ public class BloodDisableOption : MonoBehaviour
     void Start()
     {
         // BLOOD defaults to 1. Any other value turns off the decal printer.
-        bool clamped = (PlayerPrefs.GetInt("BLOOD", 1) == 1) ? true : false;
-
-        printer.enabled = clamped ? true : false;
+        printer.enabled = PlayerPrefs.GetInt("BLOOD", 1) == 1;
     }
 }

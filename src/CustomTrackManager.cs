@@ -20,8 +20,7 @@ public class CustomTrackManager : MonoBehaviour
     void Start()
     {
        // The saved index, 0 by default, indexes both arrays, which must match in length and order.
-       int currentTrackInt = PlayerPrefs.GetInt("CustomTrack");
-        currentTrack = currentTrackInt;
+        currentTrack = PlayerPrefs.GetInt("CustomTrack");
         trackDisplay.text = trackNames[currentTrack];
         player.Stop();
         player.PlayOneShot(tracks[currentTrack]);

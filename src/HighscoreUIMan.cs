@@ -77,7 +77,7 @@ public class HighscoreUIMan : MonoBehaviour
             string myTime = minutes + ":" + seconds + "." + ms100;
             
 
-            _prefab.transform.Find("score").GetComponent<TextMeshProUGUI>().text = myTime.ToString();
+            _prefab.transform.Find("score").GetComponent<TextMeshProUGUI>().text = myTime;
             
         }
         else if(lManager._boardName == "endlessBoard" || lManager._boardName == "arenaBoard")

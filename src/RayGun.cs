@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class RayGun : MonoBehaviour
 {
-    private AudioSource[] audios = new AudioSource[5];
+    private AudioSource[] audios = new AudioSource[AUDIO_COUNT];
     [SerializeField]
     private float shootRate;
     [SerializeField]
@@ -83,7 +83,7 @@ public class RayGun : MonoBehaviour
     private int bulletsPerTap;
     private int bulletShotCount;
     private int bulletsShot;
-    private int critDamage;
+    private int critRoll;
     private int hitCount;
     private int refDamage;
     private int magazineRef;
@@ -250,8 +250,8 @@ public class RayGun : MonoBehaviour
 
         if (critBuff || critBuffSecond)
         {
-            critDamage = Random.Range(0, 9);
-            if (critDamage <= 2 && critBuff || critDamage <= 4 && critBuffSecond)
+            critRoll = Random.Range(0, 9);
+            if (critRoll <= 2 && critBuff || critRoll <= 4 && critBuffSecond)
             {
                 damageDeal *= 5;
                 SoundManager.PlaySound("crit");
@@ -334,25 +334,25 @@ public class RayGun : MonoBehaviour
             {
                 EnemyShot();
                 enable_hit = false;
-                float damage_multiplier = 1;
+                float finalDamage = 1;
                 if (railGun)
                 {
-                    damage_multiplier = Mathf.Round(m_railGunPower * damageDeal * 100) * 0.01f;
+                    finalDamage = Mathf.Round(m_railGunPower * damageDeal * 100) * 0.01f;
                 }
                 else
                 {
-                    damage_multiplier = damageDeal;
+                    finalDamage = damageDeal;
                 }
                 if (headshot == true)
                 {
                     if (WeaponSwitch.Silencer == true)
                     {
 						Debug.Log("SilencerHit");
-                        damage_multiplier *= 10;
+                        finalDamage *= 10;
                     }
                     else
                     {
-                        damage_multiplier *= 2;
+                        finalDamage *= 2;
                     }
                 }
                 if (slowDownBuff && Random.Range(0, 5) == 4)
@@ -363,11 +363,11 @@ public class RayGun : MonoBehaviour
                 {
                     Em.speedUpEnemy();
                 }
-                if (Em.hp <= damage_multiplier && Em.hp > 0)
+                if (Em.hp <= finalDamage && Em.hp > 0)
                 {
                     playerMovement.CheckSpeedMult(WeaponSwitch.currentGun);
                 }
-                Em.TakeDamage(damage_multiplier, headshot);
+                Em.TakeDamage(finalDamage, headshot);
             }
             //BarrelScript
             BarrelScript CK = hit.transform.GetComponent<BarrelScript>();
@@ -509,14 +509,14 @@ public class RayGun : MonoBehaviour
                 if (Em != null)
                 {
                     EnemyShot();
-                    float damage_multiplier = 1;
+                    float finalDamage = 1;
                     if (railGun)
                     {
-                        damage_multiplier = Mathf.Round(m_railGunPower * damageDeal * 100) * 0.01f;
+                        finalDamage = Mathf.Round(m_railGunPower * damageDeal * 100) * 0.01f;
                     }
                     else
                     {
-                        damage_multiplier = damageDeal;
+                        finalDamage = damageDeal;
                     }
                     if (slowDownBuff && Random.Range(0, 5) == 4)
                     {
@@ -526,11 +526,11 @@ public class RayGun : MonoBehaviour
                     {
                         Em.speedUpEnemy();
                     }
-                    if (Em.hp <= damage_multiplier && Em.hp > 0)
+                    if (Em.hp <= finalDamage && Em.hp > 0)
                     {
                         playerMovement.CheckSpeedMult(WeaponSwitch.currentGun);
                     }
-                    Em.TakeDamage(damage_multiplier, false);
+                    Em.TakeDamage(finalDamage, false);
                 }
                 else
                 {
@@ -819,7 +819,7 @@ public class RayGun : MonoBehaviour
     void shootAutoBullet()
     {
 		Debug.Log("AutoBullet");
-		GameObject j = Instantiate(m_autoBullet, transform.position, transform.rotation);
+		Instantiate(m_autoBullet, transform.position, transform.rotation);
     }
 
     //Visual

@@ -82,8 +82,7 @@ public class SoundtrackManager : MonoBehaviour
                         break;
                     case 6:
                     Scene scene = SceneManager.GetActiveScene();
-                    int k = scene.buildIndex;
-                    switch (k)
+                    switch (scene.buildIndex)
                     {
                         case 2:
                             audioSrc.clip = InfMode;

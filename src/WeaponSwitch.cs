@@ -32,7 +32,7 @@ public class WeaponSwitch : MonoBehaviour
 
     [SerializeField] private bool tutorial;
 
-    bool canSwap;
+    bool swapBlocked;
 
     KeyCode[] Keycodes = new KeyCode[]
     {
@@ -224,7 +224,7 @@ public class WeaponSwitch : MonoBehaviour
         cantSwap();
         RandomWeapon();
 
-        if (pausemenu.GameIsPaused == false && canSwap == false)
+        if (pausemenu.GameIsPaused == false && swapBlocked == false)
         {
 
             previousSelectWeapon = selectedWeapon;
@@ -313,7 +313,7 @@ public class WeaponSwitch : MonoBehaviour
     void cantSwap()
     {
         
-        if (canSwap && (cantPlaysound == false))
+        if (swapBlocked && (cantPlaysound == false))
         {
             if (Input.GetAxis("Mouse ScrollWheel") < 0f || prev || Input.GetAxis("Mouse ScrollWheel") > 0f || next)
             {
@@ -343,11 +343,11 @@ public class WeaponSwitch : MonoBehaviour
     {
         if ((swapBlock == true && EnemiesCount.doorscl==true) || randomWeapon==true)
         {
-            canSwap = true;
+            swapBlocked = true;
         }
         else
         {
-            canSwap = false;
+            swapBlocked = false;
         }
     }
 
